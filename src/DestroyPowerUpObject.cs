@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DestroyPowerUpObject : MonoBehaviour {
+
+	public DestroyPowerUpObject(){
+	}
+
+	void DestroyGameObject(){
+		Destroy (gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayButtonTest : MonoBehaviour {
+	
+
+	public void PlayPressed () {
+		
+	}
+}
