@@ -1,16 +1,16 @@
 using UnityEngine;
 
 public class MenuManager_me: MonoBehaviour {
-    public Menu_me CurrentMenu;
-    public Menu_me Menu1;
-	public Menu_me Menu2;
-	public Menu_me Menu3;
+    public Menu CurrentMenu;
+    public Menu Menu1;
+	public Menu Menu2;
+	public Menu Menu3;
 	
 	public void Start() {
         ShowMenu(CurrentMenu);
     }
 
-    public void ShowMenu(Menu_me menu) {
+    public void ShowMenu(Menu menu) {
         if(CurrentMenu != null)
             CurrentMenu.IsOpen = false;
 

@@ -38,7 +38,7 @@ public class WBGameCenter : MonoBehaviour
 
     public static void StartWBGameCenter()
     {
-        if (RunnerGameManager.WBGCLoggedIn == 1)
+        if (RunnerGameManager.VALRALORLoggedIn == 1)
         {
             _registeredOnServer = true;
         }
@@ -47,9 +47,9 @@ public class WBGameCenter : MonoBehaviour
             _registeredOnServer = false;
         }
 
-        _userId = RunnerGameManager.WBGCUserId;
-        _faceId = RunnerGameManager.WBGCFbId;
-        _username = RunnerGameManager.WBGCUserName;
+        _userId = RunnerGameManager.VALRALORUserId;
+        _faceId = RunnerGameManager.VALRALORFbId;
+        _username = RunnerGameManager.VALRALORUserName;
 
         Debug.Log("Finished loading WBGC!");
     }
@@ -69,7 +69,7 @@ public class WBGameCenter : MonoBehaviour
         {
             _faceId = faceID;
 
-            RunnerGameManager.WBGCFbId = _faceId;
+            RunnerGameManager.VALRALORFbId = _faceId;
 
             if (_userId != "none")
             {
@@ -100,12 +100,12 @@ public class WBGameCenter : MonoBehaviour
 
             _registeredOnServer = true;
 
-            RunnerGameManager.WBGCLoggedIn = 1;
+            RunnerGameManager.VALRALORLoggedIn = 1;
             _userId = registerInfo.registeredUser.id;
-            RunnerGameManager.WBGCUserId = _userId;
+            RunnerGameManager.VALRALORUserId = _userId;
 
             _username = registerInfo.registeredUser.name;
-            RunnerGameManager.WBGCUserName = _username;
+            RunnerGameManager.VALRALORUserName = _username;
 
 			Debug.Log("Player Successfully Registered!  UserID: " + _userId + "Username: " + _username);
         }
@@ -174,7 +174,7 @@ public class WBGameCenter : MonoBehaviour
 
     public static List<Score> GetScoreForTimePeriod(string timePeriod, int discipline)
     {
-        if (RunnerGameManager.WBGCLoggedIn == 1)
+        if (RunnerGameManager.VALRALORLoggedIn == 1)
         {
             _registeredOnServer = true;
         }
@@ -183,7 +183,7 @@ public class WBGameCenter : MonoBehaviour
         {
             scoreCheck = false;
 
-            _userId = RunnerGameManager.WBGCUserId;
+            _userId = RunnerGameManager.VALRALORUserId;
 
             _link = serverBaseUrl + "/getScore2.php?identityID=" + bundleIdentifier + "&disciplineID=" + discipline.ToString() + "&playerID=" + _userId + "&period=" + timePeriod;
 
@@ -201,7 +201,7 @@ public class WBGameCenter : MonoBehaviour
 
     public static IEnumerator PostScore(int score, int disciplineId, bool setCurrentAsHighest)
     {
-        if (RunnerGameManager.WBGCLoggedIn == 1)
+        if (RunnerGameManager.VALRALORLoggedIn == 1)
         {
             _registeredOnServer = true;
         }
@@ -218,7 +218,7 @@ public class WBGameCenter : MonoBehaviour
                 setAsHighestConversion = "NO";
             }
 
-            _userId = RunnerGameManager.WBGCUserId;
+            _userId = RunnerGameManager.VALRALORUserId;
 
             _link = serverBaseUrl + "/submit2.php?identityID=" + bundleIdentifier + "&disciplineID=" + disciplineId.ToString() + "&playerID=" + _userId + "&score=" + score.ToString() + "&save=" + setAsHighestConversion;
 
@@ -257,21 +257,21 @@ public class WBGameCenter : MonoBehaviour
     public static void LogOut()
     {
         _userId = "none";
-        RunnerGameManager.WBGCUserId = "none";
+        RunnerGameManager.VALRALORUserId = "none";
         _faceId = "none";
-        RunnerGameManager.WBGCFbId = "none";
+        RunnerGameManager.VALRALORFbId = "none";
         _username = "none";
-        RunnerGameManager.WBGCUserName = "none";
+        RunnerGameManager.VALRALORUserName = "none";
 
         _registeredOnServer = false;
 
-        RunnerGameManager.WBGCLoggedIn = 0;
+        RunnerGameManager.VALRALORLoggedIn = 0;
 
     }
 
     public static IEnumerator ChangeUsername(string username, string faceID, string playerID)
     {
-        if (RunnerGameManager.WBGCLoggedIn == 1)
+        if (RunnerGameManager.VALRALORLoggedIn == 1)
         {
             _registeredOnServer = true;
         }

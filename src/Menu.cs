@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Menu_me : MonoBehaviour
+public class Menu : MonoBehaviour
 {
 	private Animator _animator;
 	private CanvasGroup _canvasGroup;

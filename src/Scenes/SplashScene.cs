@@ -1,0 +1,4 @@
+using UnityEngine;
+public static class SplashScene {
+	public static void Build() { }
+}

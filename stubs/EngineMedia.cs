@@ -1,0 +1,290 @@
+// Stand-in for the engine's animation, sound and picture components (UnityEngine). Animation is
+// plain state with no frames: Animator keeps its parameters, layer weights, speed and the state
+// last played per layer; Animation keeps what plays. Clips have only a length and their events
+// (time, method name), declared by the scenes as the editor's clip assets would be; when a clip
+// plays, each event's method is sent to the object at its time. Sound and pictures keep values.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public string stringParameter;
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public WrapMode wrapMode;
+		public List<AnimationEvent> events = new List<AnimationEvent>();
+		public AnimationClip() { }
+		/// <summary>A clip of the stand-in: a name, a length and the events it sends.</summary>
+		public AnimationClip(string name, float length, params AnimationEvent[] events)
+		{
+			this.name = name; this.length = length; this.events.AddRange(events);
+		}
+		public void AddEvent(AnimationEvent e) { events.Add(e); }
+	}
+
+	static class ClipPlayer
+	{
+		/// <summary>Sends the clip's events to the object at their times while the play is current.</summary>
+		internal static void Schedule(Component owner, AnimationClip clip, float speed, Func<bool> stillPlaying)
+		{
+			if (clip == null) return;
+			foreach (AnimationEvent e in clip.events)
+			{
+				float s = speed <= 0 ? 1 : speed;
+				EngineHost.Schedule(Time.time + e.time / s, () =>
+				{
+					if (!owner.destroyed && owner.gameObject.activeInHierarchy && stillPlaying())
+						owner.gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+				});
+			}
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string state;
+		internal float startTime, clipLength;
+		public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
+		public float normalizedTime { get { return clipLength <= 0 ? 1 : (Time.time - startTime) / clipLength; } }
+		public float length { get { return clipLength; } }
+	}
+
+	public class Animator : Behaviour
+	{
+		public float speed = 1;
+		/// <summary>The clips the controller holds, by state name.</summary>
+		public List<AnimationClip> clips = new List<AnimationClip>();
+		/// <summary>Parameter (a trigger, a bool set true, or "!bool" set false) to the state it leads to, where that differs from the parameter's name.</summary>
+		public Dictionary<string, string> transitions = new Dictionary<string, string>();
+		public Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+		public Dictionary<int, AnimatorStateInfo> states = new Dictionary<int, AnimatorStateInfo>();
+		[NonSerialized] int playCount;
+
+		public AnimationClip AddClip(string state, float length, params AnimationEvent[] events)
+		{
+			var c = new AnimationClip(state, length, events);
+			clips.Add(c);
+			return c;
+		}
+
+		public void Play(string state) { Play(state, -1, 0); }
+		public void Play(string state, int layer) { Play(state, layer, 0); }
+		public void Play(string state, int layer, float normalizedTime)
+		{
+			if (layer < 0) layer = 0;
+			AnimationClip clip = clips.FirstOrDefault(c => c.name == state);
+			states[layer] = new AnimatorStateInfo { state = state, startTime = Time.time, clipLength = clip != null ? clip.length : 0 };
+			int mine = ++playCount;
+			ClipPlayer.Schedule(this, clip, speed, () => enabled && playCount == mine);
+		}
+		public void CrossFade(string state, float t) { Play(state); }
+
+		void Follow(string parameter)
+		{
+			string state;
+			if (transitions.TryGetValue(parameter, out state)) Play(state);
+			else if (clips.Any(c => c.name == parameter)) Play(parameter);
+		}
+
+		public void SetTrigger(string name) { parameters[name] = true; Follow(name); }
+		public void ResetTrigger(string name) { parameters[name] = false; }
+		public void SetBool(string name, bool v) { parameters[name] = v; Follow(v ? name : "!" + name); }
+		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+		public void SetFloat(string name, float v) { parameters[name] = v; }
+		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
+		public void SetInteger(string name, int v) { parameters[name] = v; }
+		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+		public void SetLayerWeight(int layer, float w) { layerWeights[layer] = w; }
+		public float GetLayerWeight(int layer) { float w; return layerWeights.TryGetValue(layer, out w) ? w : (layer == 0 ? 1 : 0); }
+		/// <summary>No cross-fades here: the state a transition leads to is the current one at once.</summary>
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+		{
+			AnimatorStateInfo s;
+			return states.TryGetValue(layer, out s) ? s : new AnimatorStateInfo();
+		}
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public float speed = 1, length, time, weight;
+		public WrapMode wrapMode;
+		public bool enabled;
+		public float normalizedTime { get { return length <= 0 ? 0 : time / length; } set { time = value * length; } }
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+		public List<AnimationClip> clips = new List<AnimationClip>();
+		[NonSerialized] Dictionary<string, AnimationState> statesByName = new Dictionary<string, AnimationState>();
+		[NonSerialized] string playing;
+		[NonSerialized] float playStart;
+		[NonSerialized] int playCount;
+
+		public void AddClip(AnimationClip c, string name)
+		{
+			if (c.name != name) c = new AnimationClip(name, c.length, c.events.ToArray()) { wrapMode = c.wrapMode };
+			clips.RemoveAll(x => x.name == name);
+			clips.Add(c);
+			if (clip == null) clip = c;
+		}
+		public int GetClipCount() { return clips.Count; }
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationClip c = clips.FirstOrDefault(x => x.name == name) ?? (clip != null && clip.name == name ? clip : null);
+				if (c == null) return null;
+				AnimationState s;
+				if (!statesByName.TryGetValue(name, out s)) statesByName[name] = s = new AnimationState { name = name, length = c.length, wrapMode = c.wrapMode };
+				return s;
+			}
+		}
+		public IEnumerator GetEnumerator()
+		{
+			var names = clips.Select(c => c.name).ToList();
+			if (clip != null && !names.Contains(clip.name)) names.Add(clip.name);
+			return names.Select(n => this[n]).GetEnumerator();
+		}
+
+		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null) return false;
+			playing = name; playStart = Time.time; s.time = 0; s.enabled = true;
+			int mine = ++playCount;
+			AnimationClip c = clips.FirstOrDefault(x => x.name == name) ?? clip;
+			ClipPlayer.Schedule(this, c, s.speed, () => playCount == mine);
+			return true;
+		}
+		public bool CrossFade(string name) { return Play(name); }
+		public void Sample() { }
+		public void Stop() { playing = null; playCount++; }
+		public void Stop(string name) { if (playing == name) Stop(); }
+		public bool isPlaying { get { return playing != null && IsPlaying(playing); } }
+		public bool IsPlaying(string name)
+		{
+			if (playing != name) return false;
+			AnimationState s = this[name];
+			WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
+			return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever
+				|| (Time.time - playStart) * Math.Max(Math.Abs(s.speed), 1e-3f) < s.length;
+		}
+		internal override void EngineAwake() { if (playAutomatically && clip != null && enabled) Play(); }
+	}
+
+	public class AudioClip : Object { public float length = 1; }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool loop, mute, playOnAwake;
+		[NonSerialized] bool playing;
+		public bool isPlaying { get { return playing && enabled; } }
+		public void Play() { if (enabled) playing = true; }
+		public void PlayOneShot(AudioClip c) { Play(); }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		internal override void EngineAwake() { if (playOnAwake) Play(); }
+	}
+
+	public class ParticleSystem : Component
+	{
+		[NonSerialized] bool playing;
+		public bool isPlaying { get { return playing; } }
+		public bool loop;
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Clear() { }
+	}
+
+	public class Texture : Object { public int width, height; }
+	public class Texture2D : Texture { }
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Texture mainTexture;
+		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		public Shader shader;
+		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		public Material() { }
+		public Material(Material m) { color = m.color; mainTexture = m.mainTexture; shader = m.shader; }
+		public void SetTextureOffset(string n, Vector2 v) { offsets[n] = v; if (n == "_MainTex") mainTextureOffset = v; }
+		public Vector2 GetTextureOffset(string n) { Vector2 v; return offsets.TryGetValue(n, out v) ? v : Vector2.zero; }
+		public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material material = new Material();
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
+		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public int[] triangles = new int[0];
+		public int vertexCount { get { return vertices.Length; } }
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine); }
+		public void CombineMeshes(CombineInstance[] combine)
+		{
+			var verts = new List<Vector3>(); var tris = new List<int>();
+			foreach (CombineInstance ci in combine)
+			{
+				if (ci.mesh == null) continue;
+				int b = verts.Count;
+				verts.AddRange(ci.mesh.vertices.Select(v => ci.transform.MultiplyPoint(v)));
+				tris.AddRange(ci.mesh.triangles.Select(i => i + b));
+			}
+			vertices = verts.ToArray(); triangles = tris.ToArray();
+		}
+		public void RecalculateBounds() { }
+		public void RecalculateNormals() { }
+	}
+	public struct CombineInstance { public Mesh mesh; public Matrix4x4 transform; public int subMeshIndex; }
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh;
+		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+	}
+
+	public static class Gizmos { public static void DrawWireCube(Vector3 center, Vector3 size) { } }
+
+	public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
+	public class TrailRenderer : Renderer { }
+	public class LineRenderer : Renderer { }
+
+	public class GUIText : Behaviour { public string text = ""; public Material material = new Material(); }
+	public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
+}

@@ -1,0 +1,234 @@
+// Stand-in for the engine's physics (UnityEngine), plain: Rigidbody with velocity and gravity, box
+// and sphere colliders as axis-aligned volumes, a falling body stopped on top of a solid collider,
+// trigger and collision messages, and Physics.OverlapSphere. No rotation, friction or bounce.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+
+	public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public Vector3 angularVelocity;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public float mass = 1, drag, angularDrag;
+		public RigidbodyConstraints constraints;
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+		public void AddForce(Vector3 f, ForceMode mode)
+		{
+			if (mode == ForceMode.Impulse) velocity += f / mass;
+			else if (mode == ForceMode.VelocityChange) velocity += f;
+			else if (mode == ForceMode.Acceleration) velocity += f * Time.fixedDeltaTime;
+			else velocity += f / mass * Time.fixedDeltaTime;
+		}
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void Sleep() { velocity = Vector3.zero; }
+		public void WakeUp() { }
+		internal override void EngineAdded() { Physics.Track(this); }
+	}
+
+	public struct Bounds
+	{
+		public Vector3 min, max;
+		public Vector3 center { get { return (min + max) / 2; } }
+		public Vector3 size { get { return max - min; } }
+		public Vector3 extents { get { return size / 2; } }
+		public bool Intersects(Bounds b)
+		{
+			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
+		}
+	}
+
+	public class Collider : Component
+	{
+		[NonSerialized] bool isEnabled = true;
+		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool isTrigger;
+		public PhysicMaterial material;
+		public PhysicMaterial sharedMaterial;
+		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		public virtual Bounds bounds { get { Vector3 p = transform.position; return new Bounds { min = p, max = p }; } }
+		internal bool Live { get { return isEnabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal override void EngineAdded() { Physics.Track(this); }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale, c = transform.TransformPoint(center);
+				Vector3 h = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) / 2;
+				return new Bounds { min = c - h, max = c + h };
+			}
+		}
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale, c = transform.TransformPoint(center);
+				float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+				return new Bounds { min = c - Vector3.one * r, max = c + Vector3.one * r };
+			}
+		}
+	}
+
+	public class CapsuleCollider : BoxCollider { }
+	public class MeshCollider : BoxCollider { }
+
+	public class Collision
+	{
+		public Collider collider;
+		public GameObject gameObject { get { return collider.gameObject; } }
+		public Transform transform { get { return collider.transform; } }
+		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public Vector3 relativeVelocity;
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+		static readonly List<Collider> colliders = new List<Collider>();
+		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
+		static HashSet<(Collider, Collider)> contactPairs = new HashSet<(Collider, Collider)>();
+
+		internal static void Track(Component c)
+		{
+			if (c is Rigidbody) bodies.Add((Rigidbody)c);
+			if (c is Collider) colliders.Add((Collider)c);
+		}
+		internal static void Forget(Component c)
+		{
+			if (c is Rigidbody) bodies.Remove((Rigidbody)c);
+			if (c is Collider) colliders.Remove((Collider)c);
+		}
+
+		static IEnumerable<Collider> BodyColliders(Rigidbody b)
+		{
+			return b.gameObject.GetComponentsInChildren<Collider>().Where(c => c.Live && c.attachedRigidbody == b);
+		}
+
+		/// <summary>One physics step: moves the bodies, lands them, sends the messages.</summary>
+		internal static void Step(float dt)
+		{
+			var live = colliders.Where(c => c.Live).ToList();
+			var newTriggers = new HashSet<(Collider, Collider)>();
+			var newContacts = new HashSet<(Collider, Collider)>();
+			foreach (Rigidbody b in bodies.ToList())
+			{
+				if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
+				var own = BodyColliders(b).ToList();
+				if (!b.isKinematic)
+				{
+					if (b.useGravity) b.velocity += gravity * dt;
+					b.transform.position += b.velocity * dt;
+					// land on the top of a solid collider the body's solid colliders now overlap
+					foreach (Collider mine in own.Where(c => !c.isTrigger))
+					{
+						Bounds mb = mine.bounds;
+						foreach (Collider other in live)
+						{
+							if (other.isTrigger || own.Contains(other) || other.attachedRigidbody == b) continue;
+							Bounds ob = other.bounds;
+							if (!mb.Intersects(ob)) continue;
+							if (b.velocity.y <= 0 && mb.min.y >= ob.max.y - Math.Max(0.5f, -b.velocity.y * dt * 2))
+							{
+								b.transform.position += new Vector3(0, ob.max.y - mb.min.y, 0);
+								b.velocity = new Vector3(b.velocity.x, 0, b.velocity.z);
+								mb = mine.bounds;
+							}
+							newContacts.Add((mine, other));
+						}
+					}
+				}
+				foreach (Collider mine in own)
+				{
+					Bounds mb = mine.bounds;
+					foreach (Collider other in live)
+					{
+						if (own.Contains(other) || (!mine.isTrigger && !other.isTrigger)) continue;
+						if (!mb.Intersects(other.bounds)) continue;
+						if (other.attachedRigidbody != null && bodies.IndexOf(other.attachedRigidbody) < bodies.IndexOf(b)
+							&& newTriggers.Contains((other, mine))) continue;
+						newTriggers.Add((mine, other));
+					}
+				}
+				if (b.isKinematic) continue;
+				foreach (Collider mine in own.Where(c => !c.isTrigger))
+					foreach (Collider other in live)
+						if (!other.isTrigger && !own.Contains(other) && other.attachedRigidbody != b && Touching(mine.bounds, other.bounds))
+							newContacts.Add((mine, other));
+			}
+			foreach (var p in newTriggers)
+				if (!triggerPairs.Contains(p) && !triggerPairs.Contains((p.Item2, p.Item1))) Pair("OnTriggerEnter", p.Item1, p.Item2, false);
+			foreach (var p in triggerPairs)
+				if (!newTriggers.Contains(p) && !newTriggers.Contains((p.Item2, p.Item1))) Pair("OnTriggerExit", p.Item1, p.Item2, false);
+			triggerPairs = newTriggers;
+			foreach (var p in newContacts)
+				Pair(contactPairs.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter", p.Item1, p.Item2, true);
+			foreach (var p in contactPairs)
+				if (!newContacts.Contains(p)) Pair("OnCollisionExit", p.Item1, p.Item2, true);
+			contactPairs = newContacts;
+		}
+
+		static bool Touching(Bounds a, Bounds b)
+		{
+			a.min.y -= 0.01f;
+			return a.Intersects(b);
+		}
+
+		static void Pair(string message, Collider a, Collider b, bool collision)
+		{
+			Send(message, a, b, collision);
+			Send(message, b, a, collision);
+		}
+
+		static void Send(string message, Collider to, Collider other, bool collision)
+		{
+			if (to.destroyed || other.destroyed) return;
+			object arg = collision ? (object)new Collision { collider = other } : other;
+			EngineHost.SendMessage(to.gameObject, message, arg, false);
+			Rigidbody body = to.attachedRigidbody;
+			if (body != null && body.gameObject != to.gameObject && !body.destroyed)
+				EngineHost.SendMessage(body.gameObject, message, arg, false);
+		}
+
+		public static Collider[] OverlapSphere(Vector3 position, float radius)
+		{
+			var sphere = new Bounds { min = position - Vector3.one * radius, max = position + Vector3.one * radius };
+			return colliders.Where(c => c.Live && c.bounds.Intersects(sphere)).ToArray();
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
+		{
+			direction = direction.normalized;
+			for (float d = 0; d <= distance; d += 0.1f)
+			{
+				Vector3 p = origin + direction * d;
+				if (colliders.Any(c => c.Live && !c.isTrigger && c.bounds.Intersects(new Bounds { min = p, max = p }))) return true;
+			}
+			return false;
+		}
+
+		internal static void Reset() { bodies.Clear(); colliders.Clear(); triggerPairs.Clear(); contactPairs.Clear(); }
+	}
+}
