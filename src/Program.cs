@@ -10,6 +10,9 @@ public static class Program {
 
 	public static void RegisterScenes() {
 		EngineHost.RegisterScene(0, "Splash", SplashScene.Build);
+		EngineHost.RegisterScene(1, "MainMenu", MainMenuScene.Build);
+		EngineHost.RegisterScene(2, "Level", LevelScene.Build);
+		EngineHost.RegisterScene(3, "Test", TestScene.Build);
 	}
 
 	public static void Main(string[] args) {

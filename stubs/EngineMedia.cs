@@ -31,6 +31,25 @@ namespace UnityEngine
 			this.name = name; this.length = length; this.events.AddRange(events);
 		}
 		public void AddEvent(AnimationEvent e) { events.Add(e); }
+
+		/// <summary>A property curve: only "m_Enabled" of a Behaviour and "m_IsActive" of the object, stepped at the keys.</summary>
+		public List<Tuple<string, Type, string, AnimationCurve>> curves = new List<Tuple<string, Type, string, AnimationCurve>>();
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves.Add(Tuple.Create(relativePath, type, propertyName, curve));
+		}
+	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 	}
 
 	static class ClipPlayer
@@ -47,6 +66,21 @@ namespace UnityEngine
 					if (!owner.destroyed && owner.gameObject.activeInHierarchy && stillPlaying())
 						owner.gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
 				});
+			}
+			foreach (var curve in clip.curves)
+			{
+				foreach (Keyframe k in curve.Item4.keys)
+				{
+					float s = speed <= 0 ? 1 : speed;
+					EngineHost.Schedule(Time.time + k.time / s, () =>
+					{
+						if (owner.destroyed || !stillPlaying()) return;
+						Transform t = curve.Item1 == "" ? owner.transform : owner.transform.Find(curve.Item1);
+						if (t == null) return;
+						if (curve.Item3 == "m_IsActive") t.gameObject.SetActive(k.value != 0);
+						else if (t.gameObject.GetComponent(curve.Item2) is Behaviour) ((Behaviour)t.gameObject.GetComponent(curve.Item2)).enabled = k.value != 0;
+					});
+				}
 			}
 		}
 	}

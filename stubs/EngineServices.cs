@@ -101,26 +101,21 @@ namespace UnityEngine
 
 		public static void LoadLevel(int index)
 		{
-			if (EngineHost.SceneName(index) == "") throw new ArgumentException("Scene index " + index + " couldn't be loaded");
+			if (EngineHost.SceneName(index) == "") { Debug.Log("Scene " + index + " couldn't be loaded: it is not in the build"); return; }
 			Debug.Log("Loading scene " + index + " (" + EngineHost.SceneName(index) + ")");
 			EngineHost.pendingLevel = index;
 		}
 		public static void LoadLevel(string name) { LoadLevel(Index(name)); }
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
-			if (EngineHost.SceneName(index) == "") throw new ArgumentException("Scene index " + index + " couldn't be loaded");
+			if (EngineHost.SceneName(index) == "") { Debug.Log("Scene " + index + " couldn't be loaded: it is not in the build"); return null; }
 			Debug.Log("Loading scene " + index + " (" + EngineHost.SceneName(index) + ") in the background");
 			var op = new AsyncOperation { level = index };
 			EngineHost.asyncLoads.Add(op);
 			return op;
 		}
 		public static AsyncOperation LoadLevelAsync(string name) { return LoadLevelAsync(Index(name)); }
-		static int Index(string name)
-		{
-			int i = EngineHost.SceneIndex(name);
-			if (i < 0) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
-			return i;
-		}
+		static int Index(string name) { return EngineHost.SceneIndex(name); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); EngineHost.quitRequested = true; }
 	}
