@@ -7,7 +7,7 @@ public class WBGameCenter : MonoBehaviour
     static string _userId;
     static string _faceId;
     static string _username;
-	static string serverBaseUrl = "http://192.168.0.188/GameCenter";
+	static string serverBaseUrl { get { return System.Environment.GetEnvironmentVariable("GAMECENTER_URL") ?? "http://127.0.0.1:8090/GameCenter"; } }
 
     static bool _registeredOnServer = false;
     static int _retryCount = 0;
