@@ -61,7 +61,7 @@ public class XXTea {
             sum -= 0x9e3779b9;
         }
         String s = new UTF8Encoding().GetString(ToBytes(v));
-        return s;
+        return s.TrimEnd('\0');
     }
 
     private static uint[] ToLongs(byte[] s) {

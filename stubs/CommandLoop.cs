@@ -143,7 +143,7 @@ namespace UnityEngine
 			{
 				if (c is Transform) continue;
 				bool script = c.GetType().Assembly != typeof(Object).Assembly;
-				var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)
+				var fields = c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | (script ? BindingFlags.Static | BindingFlags.DeclaredOnly : 0))
 					.Where(f => script || f.DeclaringType.Assembly == typeof(Object).Assembly);
 				string values = string.Join(", ", fields.Select(f => f.Name + "=" + Describe(f.GetValue(c))));
 				if (c is AudioSource) values += ", isPlaying=" + ((AudioSource)c).isPlaying;

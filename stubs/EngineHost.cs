@@ -447,7 +447,6 @@ namespace UnityEngine
 			if (!scenes.ContainsKey(level)) { Debug.Log("Scene " + level + " is not registered"); return; }
 			foreach (GameObject go in objects.ToList())
 				if (go.transform.parentTransform == null && !go.keptOnLoad && !go.destroyed) DestroyNow(go);
-			timers.RemoveAll(t => t.owner == null && !t.endOfFrame);
 			asyncLoads.Clear();
 			Application.loadedLevel = level;
 			Time.levelLoadTime = Time.time;
