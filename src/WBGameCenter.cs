@@ -293,6 +293,7 @@ public class WBGameCenter : MonoBehaviour
                 _retryCount = 0;
 
                 _registeredOnServer = true;
+                _username = registerInfo.registeredUser.name;
 
                 Debug.Log("Player Successfully Changed Username!  UserID: " + _userId + "Username: " + _username);
             }
