@@ -147,6 +147,7 @@ namespace UnityEngine
 					.Where(f => script || f.DeclaringType.Assembly == typeof(Object).Assembly);
 				string values = string.Join(", ", fields.Select(f => f.Name + "=" + Describe(f.GetValue(c))));
 				if (c is AudioSource) values += ", isPlaying=" + ((AudioSource)c).isPlaying;
+				if (c is MeshFilter && ((MeshFilter)c).mesh != null) values += ", vertexCount=" + ((MeshFilter)c).mesh.vertexCount;
 				if (c is Behaviour) values += ", enabled=" + ((Behaviour)c).enabled;
 				Debug.Log("  " + c.GetType().Name + ": " + values);
 			}
