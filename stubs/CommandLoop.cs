@@ -1,6 +1,7 @@
 // Stand-in for the phone's screen and the engine's player loop: loads scene 0 and reads the
 // player's commands, one a line (wait, tap, swipe, drag, key, pause, resume, load, show, quit),
-// turning them into frames of simulated time with Input set as a finger or key would set it.
+// turning them into frames of simulated time with Input set as a finger or key would set it;
+// RANDOM_SEED, when set, seeds Random so that a run can be repeated.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -18,11 +19,16 @@ namespace UnityEngine
 		/// <summary>Starts the game at scene 0 and plays the commands until quit or the input ends.</summary>
 		public static void Run(TextReader input)
 		{
-			EngineHost.LoadNow(0);
-			EngineHost.Frame();
-			string line;
-			while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
-				Execute(line);
+			string seed = Environment.GetEnvironmentVariable("RANDOM_SEED");
+			if (seed != null) Random.InitState(int.Parse(seed));
+			EngineHost.Scheduler.Run(() =>
+			{
+				EngineHost.LoadNow(0);
+				EngineHost.Frame();
+				string line;
+				while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)
+					Execute(line);
+			});
 		}
 
 		static void Frames(int n) { for (int i = 0; i < n && !EngineHost.QuitRequested; i++) EngineHost.Frame(); }
@@ -107,7 +113,11 @@ namespace UnityEngine
 			Button b = go.GetComponent<Button>();
 			if (b != null)
 			{
-				if (b.interactable && b.enabled) b.onClick.Invoke();
+				if (b.interactable && b.enabled)
+				{
+					try { b.onClick.Invoke(); }
+					catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + " (" + name + ".onClick)\n" + e.StackTrace); }
+				}
 				else Debug.Log(name + " is not interactable");
 			}
 			else
@@ -147,10 +157,14 @@ namespace UnityEngine
 					.Where(f => script || f.DeclaringType.Assembly == typeof(Object).Assembly);
 				string values = string.Join(", ", fields.Select(f => f.Name + "=" + Describe(f.GetValue(c))));
 				if (c is AudioSource) values += ", isPlaying=" + ((AudioSource)c).isPlaying;
+				if (c is Animation) values += ", isPlaying=" + ((Animation)c).isPlaying;
 				if (c is MeshFilter && ((MeshFilter)c).mesh != null) values += ", vertexCount=" + ((MeshFilter)c).mesh.vertexCount;
 				if (c is Behaviour) values += ", enabled=" + ((Behaviour)c).enabled;
 				Debug.Log("  " + c.GetType().Name + ": " + values);
 			}
+			RectTransform t = (RectTransform)go.transform;
+			if (t.rotation != Quaternion.identity || t.anchoredPosition != Vector2.zero)
+				Debug.Log("  Transform: rotation=" + t.eulerAngles + ", anchoredPosition=" + t.anchoredPosition);
 		}
 
 		static string Describe(object v)

@@ -391,10 +391,39 @@ namespace UnityEngine
 
 		// ---------- the frame ----------
 
+		/// <summary>
+		/// The game loop's task scheduler: code run through it (the command loop) has it as
+		/// TaskScheduler.Current, so the continuations that scripts chain on tasks run at the next
+		/// frame on the game loop, not on another thread.
+		/// </summary>
+		public static readonly FrameScheduler Scheduler = new FrameScheduler();
+
+		public class FrameScheduler : System.Threading.Tasks.TaskScheduler
+		{
+			readonly List<System.Threading.Tasks.Task> queued = new List<System.Threading.Tasks.Task>();
+			protected override void QueueTask(System.Threading.Tasks.Task task) { lock (queued) queued.Add(task); }
+			protected override bool TryExecuteTaskInline(System.Threading.Tasks.Task task, bool wasQueued) { return TryExecuteTask(task); }
+			protected override IEnumerable<System.Threading.Tasks.Task> GetScheduledTasks() { lock (queued) return queued.ToList(); }
+			internal void RunQueued()
+			{
+				List<System.Threading.Tasks.Task> now;
+				lock (queued) { now = queued.ToList(); queued.Clear(); }
+				foreach (var t in now) TryExecuteTask(t);
+			}
+			/// <summary>Runs the action on this thread with this scheduler as the current one.</summary>
+			public void Run(Action action)
+			{
+				var task = new System.Threading.Tasks.Task(action);
+				task.RunSynchronously(this);
+				if (task.IsFaulted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+			}
+		}
+
 		/// <summary>Runs one frame of 1/60 s.</summary>
 		public static void Frame()
 		{
 			Time.BeginFrame(FrameTime);
+			Scheduler.RunQueued();
 			foreach (MonoBehaviour mb in live.ToList())
 			{
 				if (mb.started || !mb.isActiveAndEnabled) continue;

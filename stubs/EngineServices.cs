@@ -146,7 +146,7 @@ namespace UnityEngine
 	{
 		/// <summary>Where Debug.Log lines go; the command loop's output.</summary>
 		public static TextWriter output = Console.Out;
-		public static void Log(object message) { output.WriteLine(message); output.Flush(); }
+		public static void Log(object message) { lock (output) { output.WriteLine(message); output.Flush(); } }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
