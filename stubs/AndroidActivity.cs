@@ -2,7 +2,7 @@
 // SDK, the store's billing, the CMS, notifications). It answers as the engine's UnitySendMessage
 // does, GameObject.Find(name).SendMessage(method, text), on the next frame: every ad is ready and
 // shown at once, the store reports itself ready with its price list after scene 0 starts (and
-// sends the prices to AndroidInApp when the map has loaded) but answers every purchase as not
+// sends the prices to AndroidInApp when asked with GetPrices) but answers every purchase as not
 // paid, the CMS gets plain answers, notifications and messages are logged.
 using System;
 
@@ -34,7 +34,6 @@ namespace UnityEngine
 				Answer("ZenvirixAndroidInApps", "OnInAppLoad", "1#store");
 				Answer("ZenvirixAndroidInApps", "PriceForAllInApps", prices);
 			}
-			if (level == 1) Answer("AndroidInApp", "CenaInapova", priceLabels);
 		}
 
 		public void Call(string method, params object[] args)
