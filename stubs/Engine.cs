@@ -264,7 +264,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		[NonSerialized] bool isEnabled = true;
+		bool isEnabled = true;
 		public bool enabled
 		{
 			get { return isEnabled; }

@@ -50,14 +50,14 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		[NonSerialized] bool isEnabled = true;
+		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public bool isTrigger;
 		public PhysicMaterial material;
 		public PhysicMaterial sharedMaterial;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { Vector3 p = transform.position; return new Bounds { min = p, max = p }; } }
-		internal bool Live { get { return isEnabled && !destroyed && gameObject.activeInHierarchy; } }
+		internal bool Live { get { return isEnabled && !destroyed && gameObject.activeInHierarchy && !gameObject.transform.root.gameObject.isAsset; } }
 		internal override void EngineAdded() { Physics.Track(this); }
 	}
 
@@ -97,8 +97,8 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
+		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+		public Transform transform { get { return gameObject.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public Vector3 relativeVelocity;
 	}
@@ -135,7 +135,7 @@ namespace UnityEngine
 			var newContacts = new HashSet<(Collider, Collider)>();
 			foreach (Rigidbody b in bodies.ToList())
 			{
-				if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
+				if (b.destroyed || !b.gameObject.activeInHierarchy || b.gameObject.transform.root.gameObject.isAsset) continue;
 				var own = BodyColliders(b).ToList();
 				if (!b.isKinematic)
 				{
