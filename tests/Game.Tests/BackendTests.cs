@@ -22,6 +22,114 @@ public class BackendTests : IDisposable {
 			Environment.SetEnvironmentVariable(name, null);
 	}
 
+	// ---------- jobs, as a player ----------
+
+	GameRun Game(int port, string user = User) {
+		run.Settings["GAMECENTER_URL"] = "http://127.0.0.1:" + port + "/GameCenter";
+		run.Settings["FB_SCORES_FILE"] = run.ParseFile + ".fb";
+		if (user != null) run.Settings["FB_USER"] = user;
+		return run;
+	}
+
+	// The save's segments: 6 facebookId, 7 parseId, 8 coins, 10 playerState, 14 invited, 15 and 16 game-center login and id, 18 name.
+	string[] Saved() {
+		var prefs = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, object>>(File.ReadAllText(run.PrefsFile));
+		return XXTea.Decrypt(prefs["PlayerData"].ToString(), SecureIO.key).Split('-');
+	}
+
+	// Ann (faceID 2001) with 500 and Bob (2002) with 300 on the game center.
+	static async System.Threading.Tasks.Task Seed(int port) {
+		using (HttpClient http = new HttpClient()) {
+			foreach (string call in new[] { "register2.php?userName=Ann&faceID=2001", "register2.php?userName=Bob&faceID=2002",
+				"submit2.php?disciplineID=1&playerID=1&score=500&save=YES", "submit2.php?disciplineID=1&playerID=2&score=300&save=YES" })
+				await http.GetStringAsync("http://127.0.0.1:" + port + "/GameCenter/" + call + "&identityID=t");
+		}
+	}
+
+	[Fact]
+	public void SignInFromSettingsAndFromTheLeaderboardDialogAndSignOut() {
+		string output = Game(GameCenterServer.Start(0)).Play("wait 7\ntap LeaderboardButton\ntap DialogCancelButton\nshow\nshow MainMenuSeneController\n"
+			+ "tap SettingsButton\ntap LoginButton\nwait 3\ntap SettingsButton\nshow LoginButtonText\nshow RunnerGameManager\n"
+			+ "tap LoginButton\nwait 1\ntap SettingsButton\nshow LoginButtonText\nshow RunnerGameManager\n"
+			+ "tap CloseSettingsButton\ntap LeaderboardButton\ntap DialogLoginButton\nwait 3\n");
+		Assert.DoesNotContain("button: DialogCancelButton", output);
+		Assert.Matches("MainMenuSeneController at .*\n  MainMenuSceneController: .*enableInteraction=True", output);
+		Assert.Contains("LoginButtonText at (0.0, 0.0, 0.0) active\n  Text: text=\"Log out\"", output);
+		Assert.Matches("facebookId=\"100000000000001\", parseId=\"\\w{10}\", .*fbname=\"Me\", playerState=1, .*VALRALORLoggedIn=1, VALRALORUserId=\"1\"", output);
+		Assert.Contains("Player Successfully Registered!  UserID: 1Username: Me", output);
+		Assert.Contains("LoginButtonText at (0.0, 0.0, 0.0) active\n  Text: text=\"Log in\"", output);
+		Assert.Matches("facebookId=\"none\", parseId=\"none\", .*fbname=\"none\", playerState=0, .*VALRALORLoggedIn=0, VALRALORUserId=\"none\"", output);
+		string id = Regex.Match(output, "PlayerData made: (\\w+)").Groups[1].Value;
+		Assert.Contains("PlayerData found: " + id, output);
+		string[] save = Saved();
+		Assert.Equal("100000000000001 " + id + " 1 1 Me", string.Join(" ", save[6], save[7], save[10], save[16], save[18]));
+		Assert.DoesNotContain("Exception", output);
+	}
+
+	[Fact]
+	public void WithoutAUserSignInFailsAndThePlayerStaysAGuest() {
+		string output = Game(GameCenterServer.Start(0), null).Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 1\nshow\n");
+		Assert.Contains("Login failed: No Facebook user is set", output);
+		Assert.Contains("ErrorMessage: Something went wrong", output);
+		Assert.Equal("none none 0", string.Join(" ", Saved()[6], Saved()[7], Saved()[10]));
+	}
+
+	[Fact]
+	public void ProgressWonWhileSignedInComesBackWithTheRecordOnAFreshSave() {
+		GameRun game = Game(GameCenterServer.Start(0));
+		string output = game.Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 3\ntap EarnButton\ntap WatchVideoButton\nwait 2\n");
+		Assert.Contains("PlayerData saved: ", output);
+		Assert.Contains("\"coins\": 450", File.ReadAllText(game.ParseFile));
+		game.PrefsFile = Path.GetTempFileName();
+		output = game.Play("wait 7\nshow CoinsText\ntap SettingsButton\ntap LoginButton\nwait 3\nshow CoinsText\n");
+		Assert.Contains("CoinsText at (0.0, 0.0, 0.0) active\n  Text: text=\"200\"", output);
+		Assert.Contains("CoinsText at (0.0, 0.0, 0.0) active\n  Text: text=\"450\"", output);
+		Assert.Equal("450", Saved()[8]);
+	}
+
+	[Fact]
+	public async System.Threading.Tasks.Task LeaderboardsShowFriendsThenTheGameCenterPeriodsWithThePlayersOwnRank() {
+		int port = GameCenterServer.Start(0);
+		await Seed(port);
+		string output = Game(port).Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 3\ntap LeaderboardButton\nwait 2\nshow\n"
+			+ "tap AlltimeButton\nwait 2\nshow\ntap MonthlyButton\nwait 2\nshow\n");
+		string[] boards = output.Split("scene: MainMenu").Skip(1).ToArray();
+		Assert.Contains("PositionText0: 1. Ann 500\nPositionText1: 2. Bob 300\nPositionText2: 3. Me 0\n", boards[0]);
+		Assert.Contains("UserRank: 3\nUserName: Me\nUserScore: 0", boards[0]);
+		Assert.Contains("button: AlltimeButton", boards[0]);
+		Assert.DoesNotContain("button: FriendsButton", boards[0]);
+		foreach (string board in boards.Skip(1)) {
+			Assert.Contains("PositionText0: 1. Ann 500\nPositionText1: 2. Bob 300\nPositionText2: 3. Me 0\n", board);
+			Assert.Contains("UserRank: 3\nUserName: Me\nUserScore: 0", board);
+		}
+		Assert.Contains("period=alltime", output);
+		Assert.Contains("period=month", output);
+		Assert.Equal(2, Regex.Matches(output, "Score successfully posted!").Count);
+	}
+
+	[Fact]
+	public void WithTheGameCenterDownTheBoardClosesAfter15SecondsWithTheErrorMessage() {
+		int port = GameCenterServer.Start(0);
+		GameCenterServer.Stop();
+		string output = Game(port).Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 6\ntap LeaderboardButton\nwait 2\n"
+			+ "tap AlltimeButton\nwait 15\nshow\nwait 2\nshow\n");
+		string[] shown = output.Split("scene: MainMenu").Skip(1).ToArray();
+		Assert.Contains("PositionText0", shown[0]);
+		Assert.DoesNotContain("ErrorMessage", shown[0]);
+		Assert.DoesNotContain("PositionText", shown[1]);
+		Assert.Contains("ErrorMessage: Something went wrong", shown[1]);
+	}
+
+	[Fact]
+	public void InviteSignsAGuestInThenSendsTheInvitationAndKeepsTheIds() {
+		string output = Game(GameCenterServer.Start(0)).Play("wait 7\ntap EarnButton\ntap InviteFriendsButton\nwait 3\ntap InviteFriendsButton\nwait 1\nshow CoinsText\n");
+		Assert.Contains("Logged in as Me (100000000000001)", output);
+		Assert.Contains("Invited: none,none,none,none,2001,2002", output);
+		Assert.EndsWith("2001,2002", Saved()[14]);
+		Assert.Matches("PlayerData saved: \\w+\\n", output);
+		Assert.Contains("CoinsText at (0.0, 0.0, 0.0) active\n  Text: text=\"200\"", output);
+	}
+
 	// ---------- rules, in-process ----------
 
 	// A fresh world holding what the Splash scene keeps (backend, game manager, game center), started.
@@ -104,11 +212,7 @@ public class BackendTests : IDisposable {
 	[Fact]
 	public async System.Threading.Tasks.Task BoardsRankHighestFirstAndGiveThePlayersOwnEntry() {
 		int port = GameCenterServer.Start(0);
-		using (HttpClient http = new HttpClient()) {
-			foreach (string call in new[] { "register2.php?userName=Ann&faceID=2001", "register2.php?userName=Bob&faceID=2002",
-				"submit2.php?disciplineID=1&playerID=1&score=500&save=YES", "submit2.php?disciplineID=1&playerID=2&score=300&save=YES" })
-				await http.GetStringAsync("http://127.0.0.1:" + port + "/GameCenter/" + call + "&identityID=t");
-		}
+		await Seed(port);
 		BackendManager backend = World(port);
 		backend.CallLogin();
 		Frames(5);
