@@ -30,7 +30,6 @@ public static class LevelScene {
 		level.roadPool = new GameObject("RoadPool");
 		level.obstaclesPool = new GameObject("ObstaclesPool");
 
-		// Menus first, so that the menu manager hides the closed ones before they wake.
 		BuildMenus(level);
 
 		// Sounds
@@ -101,6 +100,7 @@ public static class LevelScene {
 		Make("Sea", beach, 30f, -1f, 0f).AddComponent<MeshRenderer>().gameObject.AddComponent<MaterialOffset>();
 		level.beachRoadArray = new[] { Prefab(beach) };
 
+		// The power-up spot as the sequences hold it, with the four power-ups it chooses from.
 		PowerUpCollectableScript spot = Prefab(Make("PowerUpSpot", null)).AddComponent<PowerUpCollectableScript>();
 		spot.magnetPowerUp = Prefab(PowerUp("Magnet", typeof(MagnetCollectableScript), "magnetIndicatorSprite"));
 		spot.shieldPowerup = Prefab(PowerUp("Shield", typeof(ShieldCollectableScript), "shieldIndicatorSprite"));
@@ -235,25 +235,36 @@ public static class LevelScene {
 	static void BuildMenus(LevelManager level) {
 		GameObject canvas = Make("LevelCanvas", null);
 		canvas.AddComponent<Canvas>();
-		MenuManager menus = Make("MenuManager", canvas).AddComponent<MenuManager>();
-		level.menuManager = menus;
 		GameObject game = Menu("GamePanel", canvas);
 		GameObject pause = Menu("PausePanel", canvas);
 		level.gameOverPanel = Menu("GameOverPanel", canvas);
 		level.levelFinishedPanel = Menu("LevelFinishedPanel", canvas);
-		menus.CurrentMenu = game.GetComponent<Menu>();
-		menus.disabledObjects = new[] { pause, level.gameOverPanel, level.levelFinishedPanel };
+
+		// Pause menu
+		UnpauseGameButton unpause = Make("UnpauseButton", pause).AddComponent<UnpauseGameButton>();
+		unpause.menu = game;
+		unpause.levelText = Label("PauseLevelText", pause);
+		unpause.levelTextShade = Label("PauseLevelTextShade", pause);
+		Press(unpause.gameObject, unpause.UnpauseGame);
+		HomeRetry("Pause", pause);
+		ToggleSoundButton sound = Make("SoundButton", pause).AddComponent<ToggleSoundButton>();
+		sound.soundOn = new Sprite("SoundOn");
+		sound.soundOff = new Sprite("SoundOff");
+		Press(sound.gameObject, sound.SoundButtonPressed);
+		ToggleMusicButton music = Make("MusicButton", pause).AddComponent<ToggleMusicButton>();
+		music.musicOn = new Sprite("MusicOn");
+		music.musicOff = new Sprite("MusicOff");
+		Press(music.gameObject, music.MusicButtonPressed);
 
 		// HUD
 		level.scoreText = Label("Score", game);
 		level.collectablesCount = Label("CollectablesCount", game);
 		PauseButton pauseButton = Make("PauseButton", game).AddComponent<PauseButton>();
-		pauseButton.menuManager = menus;
 		pauseButton.menu = pause;
 		Press(pauseButton.gameObject, pauseButton.PauseGame);
-		level.missionPanel1 = MissionPanel(level, 1, game, out level.missionPanelText1, out level.missionPanelImage1);
-		level.missionPanel2 = MissionPanel(level, 2, game, out level.missionPanelText2, out level.missionPanelImage2);
-		level.missionPanel3 = MissionPanel(level, 3, game, out level.missionPanelText3, out level.missionPanelImage3);
+		level.missionPanel1 = MissionPanel(1, game, out level.missionPanelText1, out level.missionPanelImage1);
+		level.missionPanel2 = MissionPanel(2, game, out level.missionPanelText2, out level.missionPanelImage2);
+		level.missionPanel3 = MissionPanel(3, game, out level.missionPanelText3, out level.missionPanelImage3);
 		level.missionSprite0 = new Sprite("PointsMission"); level.missionSprite1 = new Sprite("DistanceMission");
 		level.missionSprite2 = new Sprite("CoinsMission"); level.missionSprite3 = new Sprite("MagnetsMission");
 		level.missionSprite4 = new Sprite("DoubleCoinsMission"); level.missionSprite5 = new Sprite("ShieldsMission");
@@ -289,29 +300,11 @@ public static class LevelScene {
 		level.tutorialPowerUps = Make("TutorialPowerUps", tutorial);
 		level.tutorialSewageSmell = Make("TutorialSewageSmell", tutorial);
 
-		// Pause menu
-		UnpauseGameButton unpause = Make("UnpauseButton", pause).AddComponent<UnpauseGameButton>();
-		unpause.menuManager = menus;
-		unpause.menu = game;
-		unpause.levelText = Label("PauseLevelText", pause);
-		unpause.levelTextShade = Label("PauseLevelTextShade", pause);
-		Press(unpause.gameObject, unpause.UnpauseGame);
-		HomeRetry("Pause", pause);
-		ToggleSoundButton sound = Make("SoundButton", pause).AddComponent<ToggleSoundButton>();
-		sound.soundOn = new Sprite("SoundOn");
-		sound.soundOff = new Sprite("SoundOff");
-		Press(sound.gameObject, sound.SoundButtonPressed);
-		ToggleMusicButton music = Make("MusicButton", pause).AddComponent<ToggleMusicButton>();
-		music.musicOn = new Sprite("MusicOn");
-		music.musicOff = new Sprite("MusicOff");
-		Press(music.gameObject, music.MusicButtonPressed);
-
 		// Game-over menu
 		Label("PointsCollectedGameover", level.gameOverPanel);
 		Label("CoinsCollectedGameover", level.gameOverPanel);
 		Label("KissesNumberGameover", level.gameOverPanel);
 		ContinueScript continueButton = Make("ContinueButtonGameover", level.gameOverPanel).AddComponent<ContinueScript>();
-		continueButton.menuManager = menus;
 		continueButton.menu = game;
 		continueButton.buyOrange = new Sprite("BuyOrange");
 		continueButton.buyGrey = new Sprite("BuyGrey");
@@ -335,6 +328,13 @@ public static class LevelScene {
 		Label("GlobalPointsNumber", totals);
 		Label("GlobalCoinsNumber", totals);
 		Label("GlobalKissesNumber", totals);
+
+		// The menu manager wakes after the menus' scripts and hides the menus it does not show;
+		// so the pause menu's scripts, awake by then, run before the pause button's each frame.
+		MenuManager menus = Make("MenuManager", canvas).AddComponent<MenuManager>();
+		menus.CurrentMenu = game.GetComponent<Menu>();
+		menus.disabledObjects = new[] { pause, level.gameOverPanel, level.levelFinishedPanel };
+		level.menuManager = pauseButton.menuManager = unpause.menuManager = continueButton.menuManager = menus;
 	}
 
 	static GameObject Menu(string name, GameObject canvas) {
@@ -354,7 +354,7 @@ public static class LevelScene {
 		Press(retry.gameObject, retry.RestartGame);
 	}
 
-	static GameObject MissionPanel(LevelManager level, int n, GameObject parent, out GameObject text, out GameObject image) {
+	static GameObject MissionPanel(int n, GameObject parent, out GameObject text, out GameObject image) {
 		GameObject panel = Make("MissionPanel" + n, parent);
 		Animation done = panel.AddComponent<Animation>();
 		done.AddClip(new AnimationClip("MissionDone", 1f), "MissionDone");
