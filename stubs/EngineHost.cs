@@ -440,6 +440,7 @@ namespace UnityEngine
 			CallAll("Update");
 			RunTimers(false);
 			ResumeCoroutines(false);
+			Animator.ConsumeTriggers();
 			CallAll("LateUpdate");
 			ResumeCoroutines(true);
 			RunTimers(true);

@@ -92,6 +92,7 @@ namespace UnityEngine
 		public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
 		public float normalizedTime { get { return clipLength <= 0 ? 1 : (Time.time - startTime) / clipLength; } }
 		public float length { get { return clipLength; } }
+		public override string ToString() { return state; }
 	}
 
 	public class Animator : Behaviour
@@ -132,7 +133,15 @@ namespace UnityEngine
 			else if (clips.Any(c => c.name == parameter)) Play(parameter);
 		}
 
-		public void SetTrigger(string name) { parameters[name] = true; Follow(name); }
+		static readonly HashSet<Animator> triggered = new HashSet<Animator>();
+		[NonSerialized] List<string> pendingTriggers = new List<string>();
+		public void SetTrigger(string name) { parameters[name] = true; pendingTriggers.Add(name); triggered.Add(this); Follow(name); }
+		/// <summary>The transitions a trigger starts use it up when the animators update, after Update.</summary>
+		internal static void ConsumeTriggers()
+		{
+			foreach (Animator a in triggered) { foreach (string t in a.pendingTriggers) a.parameters[t] = false; a.pendingTriggers.Clear(); }
+			triggered.Clear();
+		}
 		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void SetBool(string name, bool v) { parameters[name] = v; Follow(v ? name : "!" + name); }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }

@@ -98,7 +98,7 @@ public class TestSceneTests {
 		Assert.Contains(Panel("Panel2", true, "[IsOpen, False]"), output);
 		// PlayStopAnimation forgot Panel1 though it stayed open, so opening Panel2 leaves it open
 		Assert.Contains("Animator Panel2\n" + Panel("Panel1", true, "[IsOpen, True]"), output);
-		Assert.Contains("menuAnimator=MenuManager, enabled=True\n  Animator: speed=1, clips=[Slide], transitions=[], parameters=[[Slide, True]]", output);
+		Assert.Contains("menuAnimator=MenuManager, enabled=True\n  Animator: speed=1, clips=[Slide], transitions=[], parameters=[[Slide, False]], layerWeights=[], states=[[0, Slide]]", output);
 		Assert.Contains("AnimatedMenu at (0.0, 0.0, 0.0) active\n  Animator: speed=1, clips=[], transitions=[], parameters=[[MenuOpen, True]]", output);
 		Assert.Contains("AnimatedMenu at (0.0, 0.0, 0.0) active\n  Animator: speed=1, clips=[], transitions=[], parameters=[[MenuOpen, False]]", output);
 	}
