@@ -14,14 +14,13 @@ namespace UnityEngine
 		internal static string priceLabels = "$ 0.99#$ 3.99#$ 4.99#$ 0.99";
 
 		public void Dispose() { }
-		public T Get<T>(string field) { return default(T); }
 
 		static void Answer(string target, string method, string text)
 		{
 			EngineHost.Schedule(Time.time, () =>
 			{
 				GameObject go = GameObject.Find(target);
-				if (go != null) go.SendMessage(method, text, SendMessageOptions.DontRequireReceiver);
+				if (go != null) go.SendMessage(method, text);
 			});
 		}
 

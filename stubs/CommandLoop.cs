@@ -122,9 +122,9 @@ namespace UnityEngine
 			}
 			else
 			{
-				go.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
-				go.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);
-				go.SendMessage("OnMouseUpAsButton", null, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage("OnMouseDown", null);
+				go.SendMessage("OnMouseUp", null);
+				go.SendMessage("OnMouseUpAsButton", null);
 			}
 			Frames(1);
 		}

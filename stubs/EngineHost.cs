@@ -144,25 +144,20 @@ namespace UnityEngine
 				return null;
 			}
 			if (result is IEnumerator && (name == "Start" || name == "Awake" || name == "OnLevelWasLoaded" || name.StartsWith("OnTrigger") || name.StartsWith("OnCollision")))
-				StartCoroutine(mb, (IEnumerator)result, name);
+				StartCoroutine(mb, (IEnumerator)result);
 			return result;
 		}
 
 		/// <summary>When true a script's exception stops the run instead of being logged.</summary>
 		public static bool ThrowErrors;
 
-		internal static bool SendMessage(GameObject go, string method, object arg, bool enabledOnly)
+		internal static void SendMessage(GameObject go, string method, object arg)
 		{
-			bool any = false;
 			foreach (Component c in go.components.ToList())
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb == null || mb.destroyed || (enabledOnly && !mb.enabled)) continue;
-				if (FindMethod(mb.GetType(), method, arg) == null) continue;
-				any = true;
-				Call(mb, method, arg);
+				if (mb != null && !mb.destroyed) Call(mb, method, arg);
 			}
-			return any;
 		}
 
 		/// <summary>Sends a message to every live script (OnApplicationPause, OnLevelWasLoaded).</summary>
@@ -174,9 +169,9 @@ namespace UnityEngine
 
 		// ---------- coroutines and timers ----------
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, root = routine, method = method };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			owner.coroutines.Add(co);
 			running.Add(co);
@@ -239,7 +234,6 @@ namespace UnityEngine
 		{
 			timers.RemoveAll(t => t.owner == mb && t.method != null && (method == null || t.method == method));
 		}
-		internal static bool IsInvoking(MonoBehaviour mb, string method) { return timers.Any(t => t.owner == mb && t.method == method); }
 
 		/// <summary>Runs an action at a game time (after Update; at the end of the frame if asked).</summary>
 		public static void Schedule(float at, Action action, bool endOfFrame = false)
@@ -304,7 +298,7 @@ namespace UnityEngine
 
 		// ---------- Instantiate ----------
 
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
@@ -313,7 +307,6 @@ namespace UnityEngine
 			{
 				copy = CopyTree(source, map);
 				copy.name = source.name + "(Clone)";
-				if (parent != null) copy.transform.SetParent(parent, false);
 				if (position.HasValue) copy.transform.position = position.Value;
 				if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 				foreach (var pair in map.ToList())
@@ -357,7 +350,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsNotSerialized || f.IsInitOnly) continue;
-					if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engineType && !f.IsPublic) continue;
 					if (t == typeof(Transform) && (f.Name == "localPosition" || f.Name == "localRotation" || f.Name == "localScale")) continue;
 					f.SetValue(to, CloneValue(f.GetValue(from), map));
 				}

@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+	public enum WrapMode { Default, Loop }
 
 	public class AnimationEvent
 	{
@@ -24,13 +24,11 @@ namespace UnityEngine
 		public float length = 1f;
 		public WrapMode wrapMode;
 		public List<AnimationEvent> events = new List<AnimationEvent>();
-		public AnimationClip() { }
 		/// <summary>A clip of the stand-in: a name, a length and the events it sends.</summary>
 		public AnimationClip(string name, float length, params AnimationEvent[] events)
 		{
 			this.name = name; this.length = length; this.events.AddRange(events);
 		}
-		public void AddEvent(AnimationEvent e) { events.Add(e); }
 
 		/// <summary>A property curve: only "m_Enabled" of a Behaviour and "m_IsActive" of the object, stepped at the keys.</summary>
 		public List<Tuple<string, Type, string, AnimationCurve>> curves = new List<Tuple<string, Type, string, AnimationCurve>>();
@@ -64,7 +62,7 @@ namespace UnityEngine
 				EngineHost.Schedule(Time.time + e.time / s, () =>
 				{
 					if (!owner.destroyed && owner.gameObject.activeInHierarchy && stillPlaying())
-						owner.gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+						owner.gameObject.SendMessage(e.functionName, e.stringParameter);
 				});
 			}
 			foreach (var curve in clip.curves)
@@ -88,10 +86,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string state;
-		internal float startTime, clipLength;
 		public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
-		public float normalizedTime { get { return clipLength <= 0 ? 1 : (Time.time - startTime) / clipLength; } }
-		public float length { get { return clipLength; } }
 		public override string ToString() { return state; }
 	}
 
@@ -115,16 +110,14 @@ namespace UnityEngine
 		}
 
 		public void Play(string state) { Play(state, -1, 0); }
-		public void Play(string state, int layer) { Play(state, layer, 0); }
 		public void Play(string state, int layer, float normalizedTime)
 		{
 			if (layer < 0) layer = 0;
 			AnimationClip clip = clips.FirstOrDefault(c => c.name == state);
-			states[layer] = new AnimatorStateInfo { state = state, startTime = Time.time, clipLength = clip != null ? clip.length : 0 };
+			states[layer] = new AnimatorStateInfo { state = state };
 			int mine = ++playCount;
 			ClipPlayer.Schedule(this, clip, speed, () => enabled && playCount == mine);
 		}
-		public void CrossFade(string state, float t) { Play(state); }
 
 		void Follow(string parameter)
 		{
@@ -142,13 +135,9 @@ namespace UnityEngine
 			foreach (Animator a in triggered) { foreach (string t in a.pendingTriggers) a.parameters[t] = false; a.pendingTriggers.Clear(); }
 			triggered.Clear();
 		}
-		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void SetBool(string name, bool v) { parameters[name] = v; Follow(v ? name : "!" + name); }
 		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float v) { parameters[name] = v; }
-		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
-		public void SetInteger(string name, int v) { parameters[name] = v; }
-		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 		public void SetLayerWeight(int layer, float w) { layerWeights[layer] = w; }
 		public float GetLayerWeight(int layer) { float w; return layerWeights.TryGetValue(layer, out w) ? w : (layer == 0 ? 1 : 0); }
 		/// <summary>No cross-fades here: the state a transition leads to is the current one at once.</summary>
@@ -162,14 +151,12 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
-		public float speed = 1, length, time, weight;
+		public float speed = 1, length, time;
 		public WrapMode wrapMode;
-		public bool enabled;
 		public float normalizedTime { get { return length <= 0 ? 0 : time / length; } set { time = value * length; } }
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
@@ -187,7 +174,6 @@ namespace UnityEngine
 			clips.Add(c);
 			if (clip == null) clip = c;
 		}
-		public int GetClipCount() { return clips.Count; }
 
 		public AnimationState this[string name]
 		{
@@ -196,15 +182,9 @@ namespace UnityEngine
 				AnimationClip c = clips.FirstOrDefault(x => x.name == name) ?? (clip != null && clip.name == name ? clip : null);
 				if (c == null) return null;
 				AnimationState s;
-				if (!statesByName.TryGetValue(name, out s)) statesByName[name] = s = new AnimationState { name = name, length = c.length, wrapMode = c.wrapMode };
+				if (!statesByName.TryGetValue(name, out s)) statesByName[name] = s = new AnimationState { length = c.length, wrapMode = c.wrapMode };
 				return s;
 			}
-		}
-		public IEnumerator GetEnumerator()
-		{
-			var names = clips.Select(c => c.name).ToList();
-			if (clip != null && !names.Contains(clip.name)) names.Add(clip.name);
-			return names.Select(n => this[n]).GetEnumerator();
 		}
 
 		public bool Play() { return clip != null && Play(clip.name); }
@@ -212,94 +192,62 @@ namespace UnityEngine
 		{
 			AnimationState s = this[name];
 			if (s == null) return false;
-			playing = name; playStart = Time.time; s.time = 0; s.enabled = true;
+			playing = name; playStart = Time.time; s.time = 0;
 			int mine = ++playCount;
 			AnimationClip c = clips.FirstOrDefault(x => x.name == name) ?? clip;
 			ClipPlayer.Schedule(this, c, s.speed, () => playCount == mine);
 			return true;
 		}
-		public bool CrossFade(string name) { return Play(name); }
 		public void Sample() { }
 		public void Stop() { playing = null; playCount++; }
-		public void Stop(string name) { if (playing == name) Stop(); }
 		public bool isPlaying { get { return playing != null && IsPlaying(playing); } }
 		public bool IsPlaying(string name)
 		{
 			if (playing != name) return false;
 			AnimationState s = this[name];
 			WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-			return w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever
-				|| (Time.time - playStart) * Math.Max(Math.Abs(s.speed), 1e-3f) < s.length;
+			return w == WrapMode.Loop || (Time.time - playStart) * Math.Max(Math.Abs(s.speed), 1e-3f) < s.length;
 		}
 		internal override void EngineAwake() { if (playAutomatically && clip != null && enabled) Play(); }
 	}
 
-	public class AudioClip : Object { public float length = 1; }
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1, pitch = 1;
+		public float volume = 1;
 		public bool loop, mute, playOnAwake;
 		[NonSerialized] bool playing;
 		public bool isPlaying { get { return playing && enabled; } }
 		public void Play() { if (enabled) playing = true; }
-		public void PlayOneShot(AudioClip c) { Play(); }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		internal override void EngineAwake() { if (playOnAwake) Play(); }
 	}
 
 	public class ParticleSystem : Component
 	{
-		[NonSerialized] bool playing;
-		public bool isPlaying { get { return playing; } }
-		public bool loop;
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Clear() { }
+		public void Play() { }
 	}
 
-	public class Texture : Object { public int width, height; }
-	public class Texture2D : Texture { }
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Texture : Object { }
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		public Shader shader;
-		readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		public Material() { }
-		public Material(Material m) { color = m.color; mainTexture = m.mainTexture; shader = m.shader; }
-		public void SetTextureOffset(string n, Vector2 v) { offsets[n] = v; if (n == "_MainTex") mainTextureOffset = v; }
-		public Vector2 GetTextureOffset(string n) { Vector2 v; return offsets.TryGetValue(n, out v) ? v : Vector2.zero; }
-		public void SetColor(string n, Color c) { if (n == "_Color") color = c; }
+		public Vector2 mainTextureOffset;
+		public void SetTextureOffset(string n, Vector2 v) { if (n == "_MainTex") mainTextureOffset = v; }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.FirstOrDefault(); } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
 		public int vertexCount { get { return vertices.Length; } }
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine); }
-		public void CombineMeshes(CombineInstance[] combine)
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
 		{
 			var verts = new List<Vector3>(); var tris = new List<int>();
 			foreach (CombineInstance ci in combine)
@@ -311,23 +259,14 @@ namespace UnityEngine
 			}
 			vertices = verts.ToArray(); triangles = tris.ToArray();
 		}
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 	}
-	public struct CombineInstance { public Mesh mesh; public Matrix4x4 transform; public int subMeshIndex; }
+	public struct CombineInstance { public Mesh mesh; public Matrix4x4 transform; }
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
+		public Mesh sharedMesh { get { return mesh; } }
 	}
 
 	public static class Gizmos { public static void DrawWireCube(Vector3 center, Vector3 size) { } }
-
-	public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
-	public class TrailRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
-
-	public class GUIText : Behaviour { public string text = ""; public Material material = new Material(); }
-	public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
 }

@@ -7,41 +7,24 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
 
-	public class PhysicMaterial : Object { public float bounciness, dynamicFriction, staticFriction; }
+	public class PhysicMaterial : Object { public float dynamicFriction, staticFriction; }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1, drag, angularDrag;
+		public float mass = 1;
 		public RigidbodyConstraints constraints;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			if (mode == ForceMode.Impulse) velocity += f / mass;
-			else if (mode == ForceMode.VelocityChange) velocity += f;
-			else if (mode == ForceMode.Acceleration) velocity += f * Time.fixedDeltaTime;
-			else velocity += f / mass * Time.fixedDeltaTime;
-		}
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
+		public void AddForce(Vector3 f) { velocity += f / mass * Time.fixedDeltaTime; }
 		internal override void EngineAdded() { Physics.Track(this); }
 	}
 
 	public struct Bounds
 	{
 		public Vector3 min, max;
-		public Vector3 center { get { return (min + max) / 2; } }
-		public Vector3 size { get { return max - min; } }
-		public Vector3 extents { get { return size / 2; } }
 		public bool Intersects(Bounds b)
 		{
 			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
@@ -54,7 +37,6 @@ namespace UnityEngine
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
 		public bool isTrigger;
 		public PhysicMaterial material;
-		public PhysicMaterial sharedMaterial;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { Vector3 p = transform.position; return new Bounds { min = p, max = p }; } }
 		internal bool Live { get { return isEnabled && !destroyed && gameObject.activeInHierarchy && !gameObject.transform.root.gameObject.isAsset; } }
@@ -91,16 +73,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : BoxCollider { }
-	public class MeshCollider : BoxCollider { }
-
 	public class Collision
 	{
 		public Collider collider;
 		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-		public Transform transform { get { return gameObject.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity;
 	}
 
 	public static class Physics
@@ -206,10 +183,10 @@ namespace UnityEngine
 		{
 			if (to.destroyed || other.destroyed) return;
 			object arg = collision ? (object)new Collision { collider = other } : other;
-			EngineHost.SendMessage(to.gameObject, message, arg, false);
+			EngineHost.SendMessage(to.gameObject, message, arg);
 			Rigidbody body = to.attachedRigidbody;
 			if (body != null && body.gameObject != to.gameObject && !body.destroyed)
-				EngineHost.SendMessage(body.gameObject, message, arg, false);
+				EngineHost.SendMessage(body.gameObject, message, arg);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -217,18 +194,5 @@ namespace UnityEngine
 			var sphere = new Bounds { min = position - Vector3.one * radius, max = position + Vector3.one * radius };
 			return colliders.Where(c => c.Live && c.bounds.Intersects(sphere)).ToArray();
 		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-		{
-			direction = direction.normalized;
-			for (float d = 0; d <= distance; d += 0.1f)
-			{
-				Vector3 p = origin + direction * d;
-				if (colliders.Any(c => c.Live && !c.isTrigger && c.bounds.Intersects(new Bounds { min = p, max = p }))) return true;
-			}
-			return false;
-		}
-
-		internal static void Reset() { bodies.Clear(); colliders.Clear(); triggerPairs.Clear(); contactPairs.Clear(); }
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedDeltaTime = 1f / 60f;
 		public static float timeScale = 1f;
@@ -24,7 +23,6 @@ namespace UnityEngine
 
 		internal static void BeginFrame(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
@@ -33,17 +31,14 @@ namespace UnityEngine
 		internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelLoadTime = 0; timeScale = 1; frameCount = 0; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape, Space, Home, Menu, Return, Backspace }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
+	public enum KeyCode { Escape, Space, Home, Menu }
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position;
 		public Vector2 deltaPosition;
 		public float deltaTime;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -51,19 +46,15 @@ namespace UnityEngine
 		internal static bool mouseHeld, mouseDown, mouseUp;
 		internal static Vector3 mouse;
 		internal static Touch[] currentTouches = new Touch[0];
-		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButton(int b) { return b == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int b) { return b == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int b) { return b == 0 && mouseUp; }
 		public static Touch[] touches { get { return currentTouches.ToArray(); } }
-		public static int touchCount { get { return currentTouches.Length; } }
-		public static Touch GetTouch(int i) { return currentTouches[i]; }
 		public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-		public static bool GetKey(KeyCode k) { return keysHeld.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return keysUp.Contains(k); }
-		public static float GetAxis(string axis) { return 0; }
 
 		/// <summary>The command loop's finger: sets this frame's pointer state.</summary>
 		public static void SetPointer(TouchPhase phase, Vector2 position, Vector2 delta)
@@ -72,11 +63,11 @@ namespace UnityEngine
 			mouseDown = phase == TouchPhase.Began;
 			mouseUp = phase == TouchPhase.Ended;
 			mouseHeld = phase != TouchPhase.Ended;
-			currentTouches = new[] { new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase, deltaTime = EngineHost.FrameTime, tapCount = 1 } };
+			currentTouches = new[] { new Touch { deltaPosition = delta, phase = phase, deltaTime = EngineHost.FrameTime } };
 		}
 		public static void SetKey(KeyCode k, bool down)
 		{
-			if (down) { keysDown.Add(k); keysHeld.Add(k); } else { keysHeld.Remove(k); keysUp.Add(k); }
+			if (down) keysDown.Add(k); else keysUp.Add(k);
 		}
 		internal static void EndFrame()
 		{
@@ -84,20 +75,13 @@ namespace UnityEngine
 			if (!mouseHeld) currentTouches = new Touch[0];
 			keysDown.Clear(); keysUp.Clear();
 		}
-		internal static void Reset() { mouseHeld = false; EndFrame(); currentTouches = new Touch[0]; keysHeld.Clear(); }
+		internal static void Reset() { mouseHeld = false; EndFrame(); currentTouches = new Touch[0]; }
 	}
-
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get { return EngineHost.SceneName(loadedLevel); } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static int targetFrameRate = 60;
-		public static string persistentDataPath { get { return Path.GetTempPath(); } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		public static void LoadLevel(int index)
 		{
@@ -106,15 +90,15 @@ namespace UnityEngine
 			EngineHost.pendingLevel = index;
 		}
 		public static void LoadLevel(string name) { LoadLevel(Index(name)); }
-		public static AsyncOperation LoadLevelAsync(int index)
+		public static AsyncOperation LoadLevelAsync(string name)
 		{
+			int index = Index(name);
 			if (EngineHost.SceneName(index) == "") { Debug.Log("Scene " + index + " couldn't be loaded: it is not in the build"); return null; }
 			Debug.Log("Loading scene " + index + " (" + EngineHost.SceneName(index) + ") in the background");
 			var op = new AsyncOperation { level = index };
 			EngineHost.asyncLoads.Add(op);
 			return op;
 		}
-		public static AsyncOperation LoadLevelAsync(string name) { return LoadLevelAsync(Index(name)); }
 		static int Index(string name) { return EngineHost.SceneIndex(name); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); EngineHost.quitRequested = true; }
@@ -125,32 +109,21 @@ namespace UnityEngine
 		internal int level;
 		public bool allowSceneActivation = true;
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0.9f; } }
 	}
-
-	public struct Resolution { public int width, height, refreshRate; }
 
 	public static class Screen
 	{
 		public static int width = 720, height = 1280;
 		public static float dpi = 320;
-		public static int sleepTimeout;
 		public static bool fullScreen = true;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Debug
 	{
 		/// <summary>Where Debug.Log lines go; the command loop's output.</summary>
 		public static TextWriter output = Console.Out;
 		public static void Log(object message) { lock (output) { output.WriteLine(message); output.Flush(); } }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
-		public static void LogException(Exception e) { Log(e); }
 	}
 
 	/// <summary>PlayerPrefs kept as JSON in the file that PLAYERPREFS_FILE names (default playerprefs.json).</summary>
@@ -186,20 +159,12 @@ namespace UnityEngine
 		}
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int v) { Set(key, v); }
-		public static void SetFloat(string key, float v) { Set(key, v); }
 		public static void SetString(string key, string v) { Set(key, v); }
 		public static int GetInt(string key, int def = 0)
 		{
 			JsonElement e;
 			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : def;
-		}
-		public static float GetFloat(string key, float def = 0)
-		{
-			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : def;
 		}
 		public static string GetString(string key, string def = "")
 		{
@@ -211,7 +176,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; private set; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 		public TextAsset(string text) { this.text = text; }
 	}
 
@@ -232,16 +196,13 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
-	public class WWW : YieldInstruction, IDisposable
+	public class WWW : YieldInstruction
 	{
 		static readonly System.Net.Http.HttpClient client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly System.Threading.Tasks.Task<string> request;
-		string failure;
-		public string url { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			request = client.GetStringAsync(url);
 		}
 		public bool isDone { get { return request.IsCompleted; } }
@@ -253,36 +214,13 @@ namespace UnityEngine
 				return request.Status == System.Threading.Tasks.TaskStatus.RanToCompletion ? request.Result : "";
 			}
 		}
-		public string error
-		{
-			get
-			{
-				if (!isDone) return null;
-				if (request.IsFaulted) failure = failure ?? request.Exception.InnerException.Message;
-				return failure;
-			}
-		}
-		public void Dispose() { }
 		/// <summary>Waits for the answer, so that in simulated time a request takes one frame.</summary>
 		internal void Finish() { try { request.Wait(); } catch (Exception) { } }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get { return Application.loadedLevelName; } }
-		public int buildIndex { get { return Application.loadedLevel; } }
-	}
-
-	public static class SceneManager
-	{
-		public static Scene GetActiveScene() { return new Scene(); }
-		public static void LoadScene(int index) { Application.LoadLevel(index); }
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
-		public static AsyncOperation LoadSceneAsync(string name) { return Application.LoadLevelAsync(name); }
-		public static AsyncOperation LoadSceneAsync(int index) { return Application.LoadLevelAsync(index); }
-	}
+	/// <summary>The engine's scene namespace, which some scripts import and use nothing of.</summary>
+	public static class SceneManager { }
 }

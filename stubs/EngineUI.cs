@@ -8,16 +8,15 @@ namespace UnityEngine
 {
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot, offsetMin, offsetMax;
+		public Vector2 anchoredPosition, offsetMin, offsetMax;
 	}
 
-	public class Canvas : Behaviour { public int sortingOrder; }
+	public class Canvas : Behaviour { }
 
 	public class CanvasGroup : Component
 	{
@@ -28,8 +27,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000;
-		public Color backgroundColor;
+		public float orthographicSize = 5, fieldOfView = 60;
 		public static Camera main
 		{
 			get
@@ -48,12 +46,6 @@ namespace UnityEngine
 			float y = (p.y - Screen.height / 2f) / (Screen.height / 2f) * half;
 			return transform.position + transform.rotation * new Vector3(x, y, p.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 l = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			float half = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2) * l.z;
-			return new Vector3(l.x / half * Screen.height / 2f + Screen.width / 2f, l.y / half * Screen.height / 2f + Screen.height / 2f, l.z);
-		}
 	}
 }
 
@@ -66,8 +58,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) { listeners.Add(a); }
-		public void RemoveListener(UnityAction a) { listeners.Remove(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
 	}
 
@@ -75,7 +65,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
 		public void AddListener(UnityAction<T> a) { listeners.Add(a); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T arg) { foreach (UnityAction<T> a in listeners.ToArray()) a(arg); }
 	}
 }
@@ -88,7 +77,6 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
 	public class Text : Graphic
@@ -103,13 +91,11 @@ namespace UnityEngine.UI
 		public float fillAmount = 1;
 	}
 
-	public class RawImage : Graphic { public Texture texture; }
-
 	public class Selectable : Behaviour
 	{
 		public bool interactable = true;
 		public Graphic targetGraphic;
-		public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
+		public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } }
 	}
 
 	public class Button : Selectable
@@ -122,11 +108,8 @@ namespace UnityEngine.UI
 	{
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
 		public RectTransform content;
-		public bool horizontal = true, vertical = true, inertia = true;
 		public Vector2 velocity;
 		public Vector2 normalizedPosition = new Vector2(0, 1);
-		public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
-		public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 	}
 }

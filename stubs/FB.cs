@@ -34,8 +34,7 @@ using System.Text.Json;
 public enum HttpMethod
 {
 	GET,
-	POST,
-	DELETE
+	POST
 }
 
 public class FBResult
@@ -99,11 +98,6 @@ public static class FB
 		friends.Clear();
 		granted.Clear();
 		settingScores.Clear();
-	}
-
-	public static void API(string query, Action<FBResult> callback)
-	{
-		API(query, HttpMethod.GET, callback);
 	}
 
 	public static void API(string query, HttpMethod method, Action<FBResult> callback, Dictionary<string, string> formData = null)

@@ -77,11 +77,6 @@ namespace Parse
 			set { fields[key] = value; }
 		}
 
-		public bool ContainsKey(string key)
-		{
-			return fields.ContainsKey(key);
-		}
-
 		// Gives the value as T, converting as the JSON store would (a whole number read back as long
 		// gives an int, a list of strings gives an IList<string>, and so on).
 		public T Get<T>(string key)
@@ -179,18 +174,6 @@ namespace Parse
 			return new ParseQuery<T>(className, more);
 		}
 
-		public Task<IEnumerable<T>> FindAsync()
-		{
-			try
-			{
-				return Task.FromResult<IEnumerable<T>>(Find());
-			}
-			catch (Exception e)
-			{
-				return Task.FromException<IEnumerable<T>>(ParseStore.AsParseException(e));
-			}
-		}
-
 		// The first matching record; with none, the task faults with ObjectNotFound.
 		public Task<T> FirstAsync()
 		{
@@ -205,12 +188,6 @@ namespace Parse
 			{
 				return Task.FromException<T>(ParseStore.AsParseException(e));
 			}
-		}
-
-		// The record with that id; with none, the task faults with ObjectNotFound.
-		public Task<T> GetAsync(string objectId)
-		{
-			return WhereEqualTo("objectId", objectId).FirstAsync();
 		}
 
 		List<T> Find()
