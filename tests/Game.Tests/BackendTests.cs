@@ -33,8 +33,7 @@ public class BackendTests : IDisposable {
 
 	// The save's segments: 6 facebookId, 7 parseId, 8 coins, 10 playerState, 14 invited, 15 and 16 game-center login and id, 18 name.
 	string[] Saved() {
-		var prefs = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, object>>(File.ReadAllText(run.PrefsFile));
-		return XXTea.Decrypt(prefs["PlayerData"].ToString(), SecureIO.key).Split('-');
+		return run.Progress().Split('-');
 	}
 
 	// Ann (faceID 2001) with 500 and Bob (2002) with 300 on the game center.

@@ -9,7 +9,7 @@ public class LevelTests {
 		var run = new GameRun();
 		string save = "1-" + mission + "-" + mission + "-3,0,0,0,0,0,3,0,0,0,0,0,0,0,0,0,3,0,0,0,0,0-" + model + "-" + upgrades + "-none-none-" + coins
 			+ "-0-0-" + kisses + "-" + string.Join(",", Enumerable.Repeat("0", 100)) + "-none-none,none-0-none-none,none-none";
-		File.WriteAllText(run.PrefsFile, "{\"PlayerData\":\"" + XXTea.Encrypt(save, SecureIO.key) + "\",\"Tutorial\":0,\"Sound\":1,\"Music\":1}");
+		run.Save(save, 0);
 		run.Settings["RANDOM_SEED"] = seed.ToString();
 		return run;
 	}
@@ -224,7 +224,7 @@ public class LevelTests {
 		Assert.Contains("levelPoints=[0 0 0 0 246 0", output);
 		Assert.Contains("scene: MainMenu", output);
 		Assert.Contains("Headline: Level 5\n", output);
-		string save = XXTea.Decrypt(System.Text.Json.JsonDocument.Parse(File.ReadAllText(run.PrefsFile)).RootElement.GetProperty("PlayerData").GetString(), SecureIO.key);
+		string save = run.Progress();
 		Assert.StartsWith("1-5-", save);
 		Assert.Contains("-220-246-0-3-0,0,0,0,246,0,", save);
 	}
@@ -267,15 +267,14 @@ public class LevelTests {
 		Assert.Contains("isPlaying=False", Shown(off, "Car(Clone)")[0]);
 		Assert.Contains("volume=0,", Shown(off, "MainTheme")[0]);
 		Assert.Contains("sprite=SoundOff,", off);
-		string prefs = File.ReadAllText(run.PrefsFile);
-		Assert.Contains("\"Sound\":0", prefs);
-		Assert.Contains("\"Music\":0", prefs);
+		Assert.Equal("0", run.Pref("Sound"));
+		Assert.Equal("0", run.Pref("Music"));
 		string on = run.Play("load Level\nwait 1\nshow Car(Clone)\nshow MainTheme\nwait 4\ntap\ntap PauseButton\ntap SoundButton\ntap MusicButton\nshow Car(Clone)\nshow MainTheme\n");
 		Assert.Contains("isPlaying=False", Shown(on, "Car(Clone)")[0]);
 		Assert.Contains("isPlaying=False", Shown(on, "MainTheme")[0]);
 		Assert.Contains("isPlaying=True", Shown(on, "Car(Clone)")[1]);
 		Assert.Contains("isPlaying=True", Shown(on, "MainTheme")[1]);
-		Assert.Contains("\"Sound\":1", File.ReadAllText(run.PrefsFile));
+		Assert.Equal("1", run.Pref("Sound"));
 	}
 
 	[Fact]

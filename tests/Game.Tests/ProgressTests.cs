@@ -5,16 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class ProgressTests {
-	static string Saved(GameRun run, string key) {
-		return JsonDocument.Parse(File.ReadAllText(run.PrefsFile)).RootElement.GetProperty(key).ToString();
-	}
-
-	static void Write(GameRun run, string key, object value) {
-		var prefs = JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, object>>(File.ReadAllText(run.PrefsFile));
-		prefs[key] = value;
-		File.WriteAllText(run.PrefsFile, JsonSerializer.Serialize(prefs));
-	}
-
 	[Fact]
 	public void ANewSaveIsWrittenThenRestoredAfterARestartAndKeptByTheFirstManager() {
 		var run = new GameRun();
@@ -22,13 +12,12 @@ public class ProgressTests {
 		Assert.Contains("coins=200,", first);
 		Assert.Contains("continues=3,", first);
 		Assert.Contains("continuePrice=100,", first);
-		Assert.Equal("1", Saved(run, "Tutorial"));
-		string save = XXTea.Decrypt(Saved(run, "PlayerData"), SecureIO.key);
+		Assert.Equal("1", run.Pref("Tutorial"));
+		string save = run.Progress();
 		Assert.StartsWith("1-0-0-3,0,0,0,0,0,3,0,0,0,0,0,0,0,0,0,3,0,0,0,0,0-0,6,16-0,0,0,0-none-none-200-0-0-3-0,", save);
 
 		// the save as it would stand after play: coins spent, a level won, the tutorial done
-		Write(run, "PlayerData", XXTea.Encrypt(save.Replace("-none-none-200-0-0-3-", "-none-none-777-0-0-3-").Replace("1-0-0-", "1-4-2-"), SecureIO.key));
-		Write(run, "Tutorial", 0);
+		run.Save(save.Replace("-none-none-200-0-0-3-", "-none-none-777-0-0-3-").Replace("1-0-0-", "1-4-2-"), 0);
 		string second = run.Play("wait 8\npause\nload Splash\nwait 1\nshow RunnerGameManager\n");
 		Assert.Contains("missionUnlocked=4, missionSelected=2,", second);
 		Assert.Contains("coins=777,", second);

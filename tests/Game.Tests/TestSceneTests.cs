@@ -31,10 +31,7 @@ public class TestSceneTests {
 		var run = new GameRun();
 		run.Settings["GAMECENTER_URL"] = url;
 		run.Play("");
-		var prefs = JsonSerializer.Deserialize<Dictionary<string, object>>(File.ReadAllText(run.PrefsFile));
-		string save = XXTea.Decrypt(prefs["PlayerData"].ToString(), SecureIO.key);
-		prefs["PlayerData"] = XXTea.Encrypt(save.Replace("-none,none-0-none-", "-none,none-1-2-"), SecureIO.key);
-		File.WriteAllText(run.PrefsFile, JsonSerializer.Serialize(prefs));
+		run.Save(run.Progress().Replace("-none,none-0-none-", "-none,none-1-2-"), 1);
 		return run;
 	}
 
