@@ -10,6 +10,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+using static SceneParts;
+
 public static class MainMenuScene {
 
 	const int Missions = 100, Waypoints = 111;
@@ -427,29 +429,5 @@ public static class MainMenuScene {
 		AddButton(panel.transform, "CloseEarnCoinsButton", menu.CloseEarnCoins);
 		panel.SetActive(false);
 		return panel;
-	}
-
-	static Button AddButton(Transform parent, string name, UnityAction click) {
-		GameObject button = Child(parent, name);
-		button.AddComponent<Image>();
-		Button b = button.AddComponent<Button>();
-		b.onClick.AddListener(click);
-		return b;
-	}
-
-	static Text Label(Transform parent, string name, string text) {
-		Text label = Child(parent, name).AddComponent<Text>();
-		label.text = text;
-		return label;
-	}
-
-	static Image Picture(Transform parent, string name) {
-		return Child(parent, name).AddComponent<Image>();
-	}
-
-	static GameObject Child(Transform parent, string name) {
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent);
-		return child;
 	}
 }

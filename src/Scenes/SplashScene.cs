@@ -7,6 +7,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+using static SceneParts;
+
 public static class SplashScene {
 
 	public static void Build() {
@@ -45,9 +47,9 @@ public static class SplashScene {
 		holder.AddComponent<Canvas>().enabled = false;
 		LoadingCanvasController loading = holder.AddComponent<LoadingCanvasController>();
 		loading.tips = new Sprite[] { new Sprite("Tip1"), new Sprite("Tip2"), new Sprite("Tip3") };
-		loading.tipsImage = Child(holder, "TipsImage").AddComponent<Image>();
-		loading.loadingDots = Child(holder, "LoadingDots").AddComponent<Image>();
-		loading.fadeOverlay = Child(holder, "FadeOverlay").AddComponent<Image>();
+		loading.tipsImage = Picture(holder.transform, "TipsImage");
+		loading.loadingDots = Picture(holder.transform, "LoadingDots");
+		loading.fadeOverlay = Picture(holder.transform, "FadeOverlay");
 		Animator canvasAnimator = holder.AddComponent<Animator>();
 		// The transition shows the canvas, covers the load and then hides it and lets play begin.
 		AnimationClip transition = canvasAnimator.AddClip("LoadingCanvasTransition", 3f,
@@ -58,19 +60,13 @@ public static class SplashScene {
 		GameObject loadingScreen = new GameObject("LoadingScreenHolder");
 		loadingScreen.AddComponent<Animator>();
 		loadingScreen.AddComponent<LoadingScreen>();
-		Child(loadingScreen, "FadingBlackTexture");
-		Child(loadingScreen, "LoadingScreen");
+		Child(loadingScreen.transform, "FadingBlackTexture");
+		Child(loadingScreen.transform, "LoadingScreen");
 
 		new GameObject("WBGameCenter").AddComponent<WBGameCenter>();
 		new GameObject("ZenvirixCMS").AddComponent<ZenvirixCMS>();
 		new GameObject("ZenvirixAndroidInApps").AddComponent<ZenvirixAndroidInApps>();
 		new GameObject("AndroidInApp").AddComponent<AndroidInApp>();
 		new GameObject("NotifficationsManager").AddComponent<NotifficationsManager>();
-	}
-
-	static GameObject Child(GameObject parent, string name) {
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
 	}
 }

@@ -9,6 +9,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+using static SceneParts;
+
 public static class TestScene {
 
 	public static void Build() {
@@ -137,17 +139,5 @@ public static class TestScene {
 		solid.transform.position = position;
 		solid.AddComponent<BoxCollider>();
 		return solid;
-	}
-
-	static void AddButton(Transform parent, string name, UnityAction click) {
-		GameObject button = Child(parent, name);
-		button.AddComponent<Image>();
-		button.AddComponent<Button>().onClick.AddListener(click);
-	}
-
-	static GameObject Child(Transform parent, string name) {
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent);
-		return child;
 	}
 }
