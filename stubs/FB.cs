@@ -15,12 +15,10 @@
  * Scores posted with API("/me/scores", HttpMethod.POST, ..., {"score": "N"}) are kept in memory,
  * or, when FB_SCORES_FILE names a file, in that file as JSON { "userId": score, ... }.
  *
- * Graph paths answered (a query string after '?' is read for "fields" and "score"):
- *   GET  /me                -> {"id":"..","name":".."} (only the fields asked for, when "fields" is given)
+ * Graph paths answered (a query string after '?' is ignored):
+ *   GET  /me                -> {"id":"..","name":".."}
  *   GET  /me/permissions    -> {"data":[{"permission":"..","status":"granted"},..]}
- *   GET  /me/friends        -> {"data":[{"id":"..","name":".."},..],"summary":{"total_count":N}} (needs user_friends)
- *   GET  /me/scores, /ID/scores (ID the user or a friend) -> that player's score, in the form below
- *   GET  /app/scores, /APPID/scores (any other ID) -> the user's and (with user_friends) the friends' scores:
+ *   GET  /app/scores        -> the user's and (with user_friends) the friends' scores:
  *                              {"data":[{"user":{"id":"..","name":".."},"score":N},..]}, highest first
  *   POST /me/scores         -> records the user's score (needs publish_actions); answers {"success":true}
  * AppRequest answers {"request":"ID","to":["id",..]}: the ids asked, or every friend when none are given.
@@ -183,30 +181,14 @@ public static class FB
 	{
 		if (!IsLoggedIn)
 			throw new GraphError("An active access token must be used: the user is not logged in.");
-		string path = query;
-		Dictionary<string, string> args = new Dictionary<string, string>(form);
-		int q = query.IndexOf('?');
-		if (q >= 0)
-		{
-			path = query.Substring(0, q);
-			foreach (string pair in query.Substring(q + 1).Split('&'))
-			{
-				int eq = pair.IndexOf('=');
-				if (eq > 0)
-					args[Uri.UnescapeDataString(pair.Substring(0, eq))] = Uri.UnescapeDataString(pair.Substring(eq + 1));
-			}
-		}
-		string[] seg = path.Trim('/').Split('/');
-		string who = seg[0] == "me" ? UserId : seg[0];
+		string path = query.Split('?')[0].Trim('/');
 
-		if (seg.Length == 2 && seg[1] == "scores" && method == HttpMethod.POST)
+		if (path == "me/scores" && method == HttpMethod.POST)
 		{
-			if (who != UserId)
-				throw new GraphError("Scores can be posted only for the logged-in user.");
 			if (!granted.Contains("publish_actions"))
 				throw new GraphError("(#200) Requires extended permission: publish_actions");
 			long score;
-			if (!args.ContainsKey("score") || !long.TryParse(args["score"], out score))
+			if (!form.ContainsKey("score") || !long.TryParse(form["score"], out score))
 				throw new GraphError("(#100) The parameter score is required and must be a whole number.");
 			Dictionary<string, long> posted = ReadPosted();
 			posted[UserId] = score;
@@ -216,35 +198,16 @@ public static class FB
 		if (method != HttpMethod.GET)
 			throw new GraphError("Unsupported " + method + " request to " + path + ".");
 
-		if (seg.Length == 1 && seg[0] == "me")
-		{
-			Dictionary<string, object> me = new Dictionary<string, object>();
-			IEnumerable<string> fields = args.ContainsKey("fields") ? List(args["fields"]) : new[] { "id", "name" };
-			foreach (string f in fields)
-			{
-				if (f == "id")
-					me["id"] = UserId;
-				else if (f == "name")
-					me["name"] = userName;
-			}
-			return JsonSerializer.Serialize(me);
-		}
-		if (seg.Length == 2 && seg[0] == "me" && seg[1] == "permissions")
+		if (path == "me")
+			return JsonSerializer.Serialize(new { id = UserId, name = userName });
+		if (path == "me/permissions")
 			return JsonSerializer.Serialize(new { data = granted.Select(p => new { permission = p, status = "granted" }) });
-		if (seg.Length == 2 && seg[0] == "me" && seg[1] == "friends")
-		{
-			List<Friend> shown = granted.Contains("user_friends") ? friends : new List<Friend>();
-			return JsonSerializer.Serialize(new { data = shown.Select(f => new { id = f.Id, name = f.Name }), summary = new { total_count = shown.Count } });
-		}
-		if (seg.Length == 2 && seg[1] == "scores")
+		if (path == "app/scores")
 		{
 			List<KeyValuePair<string, string>> players = new List<KeyValuePair<string, string>>();
 			players.Add(new KeyValuePair<string, string>(UserId, userName));
 			if (granted.Contains("user_friends"))
 				players.AddRange(friends.Select(f => new KeyValuePair<string, string>(f.Id, f.Name)));
-			// The scores of one player (the user or a friend), else those of the whole app.
-			if (who == UserId || friends.Any(f => f.Id == who))
-				players = players.Where(p => p.Key == who).ToList();
 			Dictionary<string, long> scores = new Dictionary<string, long>(settingScores);
 			foreach (KeyValuePair<string, long> s in ReadPosted())
 				scores[s.Key] = s.Value;
