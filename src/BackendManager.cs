@@ -33,6 +33,11 @@ public class BackendManager : MonoBehaviour {
 	void Start ()
 	{
 		FB.Init (null);
+		// a sign-in kept from the last launch: the player and what they granted
+		if (FB.IsLoggedIn) {
+			fbid = FB.UserId;
+			FB.API ("/me/permissions", HttpMethod.GET, ReadPermissions);
+		}
 		WBGameCenter.StartWBGameCenter ();
 	}
 
@@ -66,6 +71,12 @@ public class BackendManager : MonoBehaviour {
 
 	void PermissionsCallback (FBResult result)
 	{
+		ReadPermissions (result);
+		FB.API ("/me?fields=id,name", HttpMethod.GET, MeCallback);
+	}
+
+	void ReadPermissions (FBResult result)
+	{
 		userPublish = false;
 		userFriends = false;
 		if (result.Error == null) {
@@ -80,7 +91,6 @@ public class BackendManager : MonoBehaviour {
 				}
 			}
 		}
-		FB.API ("/me?fields=id,name", HttpMethod.GET, MeCallback);
 	}
 
 	void MeCallback (FBResult result)

@@ -1,9 +1,9 @@
 // Stand-in for the phone's activity reached through AndroidJavaClass/AndroidJavaObject (the ad
 // SDK, the store's billing, the CMS, notifications). It answers as the engine's UnitySendMessage
-// does, GameObject.Find(name).SendMessage(method, text), on the next frame: every ad is ready and
-// shown at once, the store reports itself ready with its price list after scene 0 starts (and
-// sends the prices to AndroidInApp when asked with GetPrices) but answers every purchase as not
-// paid, the CMS gets plain answers, notifications and messages are logged.
+// does, GameObject.Find(name).SendMessage(method, text), in the same frame, after Update: every ad
+// is ready and shown at once, the store reports itself ready with its price list after scene 0
+// starts (and sends the prices to AndroidInApp when asked with GetPrices) but answers every
+// purchase as not paid, the CMS gets plain answers, notifications and messages are logged.
 using System;
 
 namespace UnityEngine

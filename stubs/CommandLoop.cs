@@ -113,7 +113,7 @@ namespace UnityEngine
 			Button b = go.GetComponent<Button>();
 			if (b != null)
 			{
-				if (b.interactable && b.enabled)
+				if (Reachable(b))
 				{
 					try { b.onClick.Invoke(); }
 					catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + " (" + name + ".onClick)\n" + e.StackTrace); }
@@ -140,8 +140,19 @@ namespace UnityEngine
 			foreach (GameObject go in EngineHost.AllObjects().Where(g => g.activeInHierarchy))
 			{
 				Button b = go.GetComponent<Button>();
-				if (b != null && b.enabled && b.interactable) Debug.Log("button: " + go.name);
+				if (b != null && Reachable(b)) Debug.Log("button: " + go.name);
 			}
+		}
+
+		/// <summary>An enabled, interactable button that no CanvasGroup on it or a parent keeps from touches.</summary>
+		static bool Reachable(Button b)
+		{
+			for (Transform t = b.transform; t != null; t = t.parent)
+			{
+				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				if (g != null && (!g.interactable || !g.blocksRaycasts)) return false;
+			}
+			return b.enabled && b.interactable;
 		}
 
 		static void ShowObject(string name)

@@ -157,8 +157,9 @@ namespace UnityEngine
 			}
 			foreach (var p in newTriggers)
 				if (!triggerPairs.Contains(p) && !triggerPairs.Contains((p.Item2, p.Item1))) Pair("OnTriggerEnter", p.Item1, p.Item2, false);
+			// a pair whose collider was switched off, deactivated or destroyed is dropped without a message
 			foreach (var p in triggerPairs)
-				if (!newTriggers.Contains(p) && !newTriggers.Contains((p.Item2, p.Item1))) Pair("OnTriggerExit", p.Item1, p.Item2, false);
+				if (!newTriggers.Contains(p) && !newTriggers.Contains((p.Item2, p.Item1)) && p.Item1.Live && p.Item2.Live) Pair("OnTriggerExit", p.Item1, p.Item2, false);
 			triggerPairs = newTriggers;
 			foreach (var p in newContacts)
 				Pair(contactPairs.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter", p.Item1, p.Item2, true);
@@ -181,11 +182,11 @@ namespace UnityEngine
 
 		static void Send(string message, Collider to, Collider other, bool collision)
 		{
-			if (to.destroyed || other.destroyed) return;
+			if (to.destroyed || other.destroyed || !to.gameObject.activeInHierarchy) return;
 			object arg = collision ? (object)new Collision { collider = other } : other;
 			EngineHost.SendMessage(to.gameObject, message, arg);
 			Rigidbody body = to.attachedRigidbody;
-			if (body != null && body.gameObject != to.gameObject && !body.destroyed)
+			if (body != null && body.gameObject != to.gameObject && !body.destroyed && body.gameObject.activeInHierarchy)
 				EngineHost.SendMessage(body.gameObject, message, arg);
 		}
 

@@ -2,8 +2,9 @@
  * Stand-in for the Facebook sign-in SDK (static class FB, FBResult, HttpMethod): no network;
  * signing in signs in the local user named by a setting, and the graph calls are answered from
  * that user, their friends and the scores posted through it. Callbacks run before the call returns.
+ * As the SDK keeps its token, the sign-in is kept in the PlayerPrefs file across launches until Logout.
  *
- * Setting: the environment variable FB_USER, read at each Login, holds key=value parts split by ';':
+ * Setting: the environment variable FB_USER, read at each Login and at Init, holds key=value parts split by ';':
  *   id=100000000000001;name=Local Player;friends=2001:Ann:500,2002:Bob:300;permissions=publish_actions,user_friends
  *   id           the user's id (needed)
  *   name         the user's name (default: "Player " + id)
@@ -66,9 +67,16 @@ public static class FB
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; } = "";
 
+	// Where the SDK keeps its sign-in on the device: "id|scope" in the PlayerPrefs file, until Logout.
+	const string KeptSignIn = "FB stand-in sign-in";
+
+	// Restores the kept sign-in while FB_USER still names that user.
 	public static void Init(Action onInit)
 	{
 		IsInitialized = true;
+		string[] kept = UnityEngine.PlayerPrefs.GetString(KeptSignIn).Split('|');
+		if (kept.Length == 2 && SignIn(kept[1]) == null && UserId != kept[0])
+			Forget();
 		if (onInit != null)
 			onInit();
 	}
@@ -81,14 +89,19 @@ public static class FB
 			error = "FB.Init has not been called.";
 		else
 			error = SignIn(permissions ?? "");
-		FBResult result = error == null
-			? new FBResult(JsonSerializer.Serialize(new Dictionary<string, object> { { "is_logged_in", true }, { "user_id", UserId } }))
-			: new FBResult(null, error);
+		if (error == null)
+			UnityEngine.PlayerPrefs.SetString(KeptSignIn, UserId + "|" + (permissions ?? ""));
 		if (callback != null)
-			callback(result);
+			callback(new FBResult(null, error));
 	}
 
 	public static void Logout()
+	{
+		UnityEngine.PlayerPrefs.SetString(KeptSignIn, "");
+		Forget();
+	}
+
+	static void Forget()
 	{
 		IsLoggedIn = false;
 		UserId = "";
@@ -145,7 +158,7 @@ public static class FB
 		if (!parts.TryGetValue("id", out id) || id == "")
 			return "FB_USER has no id: the login was not completed.";
 
-		Logout();
+		Forget();
 		UserId = id;
 		userName = parts.ContainsKey("name") && parts["name"] != "" ? parts["name"] : "Player " + id;
 		string friendList;

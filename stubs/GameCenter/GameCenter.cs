@@ -1,7 +1,8 @@
 /*
  * Stand-in for the game's score server ("GameCenter"), which WBGameCenter calls over HTTP.
- * A small HTTP server on loopback that keeps players and scores in memory and answers, for any
- * path ending in the script's name (so a base URL like http://127.0.0.1:8090/GameCenter works):
+ * A small HTTP server on loopback that keeps players and scores in a file (in memory when given
+ * none) and answers, for any path ending in the script's name (so a base URL like
+ * http://127.0.0.1:8090/GameCenter works):
  *
  *   register2.php?identityID=&userName=&faceID=
  *       a new player (name userName, or "Guest<id>" when empty), or the player already registered
@@ -18,8 +19,9 @@
  *       renames the player:                     <message status="YES"><user id=".." name=".."/></message>
  *
  * A missing or bad parameter, or an unknown player, gets <message status="NO"/>.
- * Run: dotnet run --project stubs/GameCenter [PORT] (else GAMECENTER_PORT, else 8090); tests can
- * reference this project and call GameCenterServer.Start(port) / Stop().
+ * Run: dotnet run --project stubs/GameCenter [PORT] (else GAMECENTER_PORT, else 8090), keeping its
+ * data in GAMECENTER_DATA_FILE (default gamecenter-data.json), so that a restart keeps players and
+ * scores; tests can reference this project and call GameCenterServer.Start(port, file) / Stop().
  */
 using System;
 using System.Collections.Generic;
@@ -27,11 +29,18 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using System.Xml.Linq;
 
 public static class GameCenterServer
 {
+	class Data
+	{
+		public List<Player> Players = new List<Player>();
+		public List<Entry> Entries = new List<Entry>();
+	}
+
 	class Player
 	{
 		public string Id;
@@ -54,12 +63,15 @@ public static class GameCenterServer
 	static List<Player> players = new List<Player>();
 	static List<Entry> entries = new List<Entry>();
 	static int lastId;
+	static string dataFile;
+	static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
 
 	// The address it listens on, e.g. "http://127.0.0.1:8090/" (null when stopped).
 	public static string Url { get; private set; }
 
-	// Starts an empty server on 127.0.0.1:port (0: a free port) and gives the port.
-	public static int Start(int port)
+	// Starts a server on 127.0.0.1:port (0: a free port) with the players and scores of the file
+	// (empty without one) and gives the port.
+	public static int Start(int port, string file = null)
 	{
 		lock (gate)
 		{
@@ -72,9 +84,11 @@ public static class GameCenterServer
 				port = ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
 			}
-			players = new List<Player>();
-			entries = new List<Entry>();
-			lastId = 0;
+			dataFile = file;
+			Data data = file != null && System.IO.File.Exists(file) ? JsonSerializer.Deserialize<Data>(System.IO.File.ReadAllText(file), json) : new Data();
+			players = data.Players;
+			entries = data.Entries;
+			lastId = players.Count;
 			Url = "http://127.0.0.1:" + port + "/";
 			listener = new HttpListener();
 			listener.Prefixes.Add(Url);
@@ -163,6 +177,8 @@ public static class GameCenterServer
 			status = 404;
 		if (answer == null)
 			answer = Message("NO");
+		else if (dataFile != null && !path.EndsWith("/getscore2.php"))
+			System.IO.File.WriteAllText(dataFile, JsonSerializer.Serialize(new Data { Players = players, Entries = entries }, json));
 		return answer.ToString(SaveOptions.DisableFormatting);
 	}
 
@@ -269,7 +285,7 @@ static class Program
 			Console.Error.WriteLine("GameCenter: the port must be a number, not \"" + setting + "\"");
 			Environment.Exit(2);
 		}
-		port = GameCenterServer.Start(port);
+		port = GameCenterServer.Start(port, Environment.GetEnvironmentVariable("GAMECENTER_DATA_FILE") ?? "gamecenter-data.json");
 		Console.WriteLine("GameCenter listening on " + GameCenterServer.Url + " (base URL " + GameCenterServer.Url + "GameCenter)");
 		Thread.Sleep(Timeout.Infinite);
 	}

@@ -87,9 +87,27 @@ public class BackendTests : IDisposable {
 	}
 
 	[Fact]
+	public void TheSignInIsKeptAcrossLaunchesSoALevelWonAfterARestartIsUploaded() {
+		run = LevelTests.Saved(4);
+		GameRun game = Game(GameCenterServer.Start(0));
+		Assert.Contains("PlayerData made: ", game.Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 3\nquit\n"));
+		string output = game.Play("load Level\nwait 5\ntap\nwait 12\nswipe up\nwait 1.6\nswipe up\nwait 1.6\nswipe up\nwait 1.6\nswipe up\nwait 1.6\nswipe up\nwait 1\n"
+			+ "tap NextButton\nwait 4\ntap SettingsButton\nshow LoginButtonText\n");
+		Assert.DoesNotContain("Logged in as", output);
+		Assert.Contains("LoginButtonText at (0.0, 0.0, 0.0) active\n  Text: text=\"Log out\"", output);
+		string record = File.ReadAllText(game.ParseFile);
+		Assert.Contains("\"missionUnlocked\": 5,", record);
+		Assert.Contains("\"points\": 246,", record);
+		game.Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 1\nquit\n");
+		Assert.DoesNotContain("Log out", game.Play("wait 7\ntap SettingsButton\nshow LoginButtonText\n"));
+	}
+
+	[Fact]
 	public async System.Threading.Tasks.Task LeaderboardsShowFriendsThenTheGameCenterPeriodsWithThePlayersOwnRank() {
-		int port = GameCenterServer.Start(0);
-		await Seed(port);
+		string kept = run.ParseFile + ".gc";
+		await Seed(GameCenterServer.Start(0, kept));
+		GameCenterServer.Stop();
+		int port = GameCenterServer.Start(0, kept);
 		string output = Game(port).Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 3\ntap LeaderboardButton\nwait 2\nshow\n"
 			+ "tap AlltimeButton\nwait 2\nshow\ntap MonthlyButton\nwait 2\nshow\n");
 		string[] boards = output.Split("scene: MainMenu").Skip(1).ToArray();

@@ -5,7 +5,7 @@ using Xunit;
 
 public class LevelTests {
 	/// <summary>A player whose save has the given mission selected (and unlocked), clothes, upgrades, coins and kisses; Random seeded.</summary>
-	static GameRun Saved(int mission, int seed = 1, string model = "0,6,16", string upgrades = "0,0,0,0", int coins = 200, int kisses = 3) {
+	internal static GameRun Saved(int mission, int seed = 1, string model = "0,6,16", string upgrades = "0,0,0,0", int coins = 200, int kisses = 3) {
 		var run = new GameRun();
 		string save = "1-" + mission + "-" + mission + "-3,0,0,0,0,0,3,0,0,0,0,0,0,0,0,0,3,0,0,0,0,0-" + model + "-" + upgrades + "-none-none-" + coins
 			+ "-0-0-" + kisses + "-" + string.Join(",", Enumerable.Repeat("0", 100)) + "-none-none,none-0-none-none,none-none";
@@ -91,7 +91,8 @@ public class LevelTests {
 		Assert.Contains("Score: 115\nCollectablesCount: 5\nCollectablesCountMission: 21\n", magnet);
 		Assert.Contains("CollectablesCount: 20\nCollectablesCountMission: 6\n", magnet);
 		Assert.Contains("MissionPanelText1: 0\n", magnet);
-		Assert.Contains("CoinsCollectedLevelCompleted: 38\n", magnet);
+		// coins under the magnet that were collected and hidden are not pulled in again when the stretch is reused
+		Assert.Contains("CoinsCollectedLevelCompleted: 26\nGlobalPointsNumber: 0\nGlobalCoinsNumber: 226\n", magnet);
 		string doubled = Saved(3, seed: 2).Play("load Level\nwait 5\ntap\nwait 17\nshow\n");
 		Assert.Contains("CollectablesCount: 15\nCollectablesCountMission: 11\n", doubled);
 	}
@@ -247,7 +248,8 @@ public class LevelTests {
 	[Fact]
 	public void ThePauseButtonEscapeOrGoingToTheBackgroundPauseAndUnpauseResumes() {
 		string output = Saved(1).Play("load Level\nwait 5\ntap\nwait 1\ntap PauseButton\nwait 1\nshow Player\nshow\ntap UnpauseButton\nwait 1\nshow Player\n"
-			+ "pause\nresume\nwait 1\nshow Player\ntap UnpauseButton\nwait 1\nkey Escape\nshow Player\nwait 1\nshow Player\n");
+			+ "pause\nresume\nwait 1\nshow Player\ntap UnpauseButton\nwait 1\nkey Escape\nshow Player\nwait 1\nshow Player\n"
+			+ "tap UnpauseButton\nwait 1\nshow\ntap PauseHomeButton\nwait 1\n");
 		Assert.DoesNotContain("Exception", output);
 		string[] player = Shown(output, "Player");
 		Assert.StartsWith("Player at (0.0, -6.7, 34.0)", player[0]);
@@ -257,6 +259,9 @@ public class LevelTests {
 		Assert.StartsWith("Player at (0.0, -6.7, 54.3)", player[2]);
 		Assert.StartsWith("Player at (0.0, -6.7, 75.", player[3]);
 		Assert.Equal(player[3], player[4]);
+		// the closed pause menu takes no touch: its buttons are not shown and Home does nothing
+		Assert.Single(Regex.Matches(output, "button: UnpauseButton\n"));
+		Assert.DoesNotContain("Loading scene 1", output);
 	}
 
 	[Fact]
