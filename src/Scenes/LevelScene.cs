@@ -11,8 +11,9 @@
  */
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
+
+using static SceneParts;
 
 public static class LevelScene {
 
@@ -243,8 +244,8 @@ public static class LevelScene {
 		// Pause menu
 		UnpauseGameButton unpause = Make("UnpauseButton", pause).AddComponent<UnpauseGameButton>();
 		unpause.menu = game;
-		unpause.levelText = Label("PauseLevelText", pause);
-		unpause.levelTextShade = Label("PauseLevelTextShade", pause);
+		unpause.levelText = Label(pause.transform, "PauseLevelText", "");
+		unpause.levelTextShade = Label(pause.transform, "PauseLevelTextShade", "");
 		Press(unpause.gameObject, unpause.UnpauseGame);
 		HomeRetry("Pause", pause);
 		ToggleSoundButton sound = Make("SoundButton", pause).AddComponent<ToggleSoundButton>();
@@ -257,8 +258,8 @@ public static class LevelScene {
 		Press(music.gameObject, music.MusicButtonPressed);
 
 		// HUD
-		level.scoreText = Label("Score", game);
-		level.collectablesCount = Label("CollectablesCount", game);
+		level.scoreText = Label(game.transform, "Score", "");
+		level.collectablesCount = Label(game.transform, "CollectablesCount", "");
 		PauseButton pauseButton = Make("PauseButton", game).AddComponent<PauseButton>();
 		pauseButton.menu = pause;
 		Press(pauseButton.gameObject, pauseButton.PauseGame);
@@ -275,8 +276,8 @@ public static class LevelScene {
 		level.powerUpIndicator2 = Indicator("PowerUpIndicator2", game);
 		level.powerUpIndicator3 = Indicator("PowerUpIndicator3", game);
 		level.powerUpIndicator4 = Indicator("PowerUpIndicator4", game);
-		level.currentLevelTextShade = Label("CurrentLevelTextShade", game).gameObject;
-		level.currentLevelText = Label("CurrentLevelText", level.currentLevelTextShade).gameObject;
+		level.currentLevelTextShade = Label(game.transform, "CurrentLevelTextShade", "").gameObject;
+		level.currentLevelText = Label(level.currentLevelTextShade.transform, "CurrentLevelText", "").gameObject;
 		level.tapToStartImage = Make("TapToStart", game);
 		level.tapToStartImage.AddComponent<Image>();
 		level.smokeSpriteObject = Make("SmokeSprite", game);
@@ -292,8 +293,8 @@ public static class LevelScene {
 		level.gamePanelAnimator = tutorial.AddComponent<Animator>();
 		foreach (string state in new[] { "JumpTutorial", "SlideTutorial", "TurnLeftTutorial", "TurnRightTutorial", "BackFromTutorial", "OutfitTutorial", "PowerUpsTutorial", "SewageSmellTutorial", "FadeFromBlack" })
 			level.gamePanelAnimator.AddClip(state, 0.5f);
-		level.tutorialText = Label("TutorialText", tutorial);
-		level.tutorialTextShade = Label("TutorialTextShade", tutorial);
+		level.tutorialText = Label(tutorial.transform, "TutorialText", "");
+		level.tutorialTextShade = Label(tutorial.transform, "TutorialTextShade", "");
 		level.tutorialHand = Make("TutorialHand", tutorial);
 		level.tutorialSwipeTrail = Make("TutorialSwipeTrail", tutorial);
 		level.tutorialOutfit = Make("TutorialOutfit", tutorial);
@@ -301,9 +302,9 @@ public static class LevelScene {
 		level.tutorialSewageSmell = Make("TutorialSewageSmell", tutorial);
 
 		// Game-over menu
-		Label("PointsCollectedGameover", level.gameOverPanel);
-		Label("CoinsCollectedGameover", level.gameOverPanel);
-		Label("KissesNumberGameover", level.gameOverPanel);
+		Label(level.gameOverPanel.transform, "PointsCollectedGameover", "");
+		Label(level.gameOverPanel.transform, "CoinsCollectedGameover", "");
+		Label(level.gameOverPanel.transform, "KissesNumberGameover", "");
 		ContinueScript continueButton = Make("ContinueButtonGameover", level.gameOverPanel).AddComponent<ContinueScript>();
 		continueButton.menu = game;
 		continueButton.buyOrange = new Sprite("BuyOrange");
@@ -317,17 +318,16 @@ public static class LevelScene {
 		HomeRetry("GameOver", level.gameOverPanel);
 
 		// Level-finished menu
-		Label("PointsCollectedLevelCompleted", level.levelFinishedPanel);
-		Label("CoinsCollectedLevelCompleted", level.levelFinishedPanel);
+		Label(level.levelFinishedPanel.transform, "PointsCollectedLevelCompleted", "");
+		Label(level.levelFinishedPanel.transform, "CoinsCollectedLevelCompleted", "");
 		NextLevelButton next = Make("NextButton", level.levelFinishedPanel).AddComponent<NextLevelButton>();
 		Press(next.gameObject, next.NextLevelClicked);
-		HomeRetry("LevelFinished", level.levelFinishedPanel);
 
 		// The player's totals, shown over the menus.
 		GameObject totals = Make("GlobalNumbers", canvas);
-		Label("GlobalPointsNumber", totals);
-		Label("GlobalCoinsNumber", totals);
-		Label("GlobalKissesNumber", totals);
+		Label(totals.transform, "GlobalPointsNumber", "");
+		Label(totals.transform, "GlobalCoinsNumber", "");
+		Label(totals.transform, "GlobalKissesNumber", "");
 
 		// The menu manager wakes after the menus' scripts and hides the menus it does not show;
 		// so the pause menu's scripts, awake by then, run before the pause button's each frame.
@@ -359,7 +359,7 @@ public static class LevelScene {
 		Animation done = panel.AddComponent<Animation>();
 		done.AddClip(new AnimationClip("MissionDone", 1f), "MissionDone");
 		done.playAutomatically = false;
-		text = Label("MissionPanelText" + n, panel).gameObject;
+		text = Label(panel.transform, "MissionPanelText" + n, "").gameObject;
 		image = Make("MissionPanelImage" + n, panel);
 		image.AddComponent<Image>();
 		return panel;
@@ -596,8 +596,7 @@ public static class LevelScene {
 	static GameObject Prefab(GameObject go) { return EngineHost.MakePrefab(go); }
 
 	static GameObject Make(string name, GameObject parent, float x = 0f, float y = 0f, float z = 0f) {
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform);
+		GameObject go = Child(parent != null ? parent.transform : null, name);
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
 	}
@@ -608,14 +607,5 @@ public static class LevelScene {
 		box.size = new Vector3(width, height, depth);
 		box.isTrigger = trigger;
 		return box;
-	}
-
-	static Text Label(string name, GameObject parent) {
-		return Make(name, parent).AddComponent<Text>();
-	}
-
-	static void Press(GameObject go, UnityAction action) {
-		if (go.GetComponent<Image>() == null) go.AddComponent<Image>();
-		go.AddComponent<Button>().onClick.AddListener(action);
 	}
 }

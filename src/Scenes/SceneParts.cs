@@ -9,8 +9,12 @@ using UnityEngine.UI;
 public static class SceneParts {
 
 	public static Button AddButton(Transform parent, string name, UnityAction click) {
-		GameObject button = Child(parent, name);
-		button.AddComponent<Image>();
+		return Press(Child(parent, name), click);
+	}
+
+	/// <summary>Makes the object a button (with a picture, unless it has one) wired to its handler.</summary>
+	public static Button Press(GameObject button, UnityAction click) {
+		if (button.GetComponent<Image>() == null) button.AddComponent<Image>();
 		Button b = button.AddComponent<Button>();
 		b.onClick.AddListener(click);
 		return b;

@@ -48,8 +48,7 @@ public static class TestScene {
 		ButtonScript buttonScript = next.AddComponent<ButtonScript>();
 		buttonScript.menuManager = manager;
 		buttonScript.menu = secondMenu.gameObject;
-		next.AddComponent<Image>();
-		next.AddComponent<Button>().onClick.AddListener(buttonScript.ButtonPressed);
+		Press(next, buttonScript.ButtonPressed);
 		manager.disabledObjects = new GameObject[11];
 		for (int i = 0; i < 9; i++)
 			manager.disabledObjects[i] = Child(canvas, "Hidden" + i);

@@ -219,6 +219,8 @@ public class LevelTests {
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("PointsCollectedLevelCompleted: 246\nCoinsCollectedLevelCompleted: 20\n", output);
 		Assert.Contains("GlobalCoinsNumber: 220\n", output);
+		Assert.Contains("button: NextButton\n", output);
+		Assert.DoesNotContain("button: LevelFinished", output);
 		Assert.Contains("RotationScript: speed=90, enabled=True", output);
 		Assert.Contains("missionUnlocked=5, missionSelected=5,", output);
 		Assert.Contains("coins=220, points=246,", output);
