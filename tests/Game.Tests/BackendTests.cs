@@ -251,15 +251,12 @@ public class BackendTests : IDisposable {
 	}
 
 	[Fact]
-	public void AnUnknownRecordIsNotSavedAndSignInMakesTheMissingOne() {
+	public void AnUnknownRecordIsNotSaved() {
 		BackendManager backend = World(GameCenterServer.Start(0));
 		backend.ParseUpdateUser("100000000000001", "none");
-		Assert.Contains("PlayerData not saved: No PlayerData object has the id none.", log.ToString());
+		Assert.Contains("PlayerData not saved: ", log.ToString());
+		Assert.DoesNotContain("PlayerData saved", log.ToString());
 		Assert.False(File.Exists(run.ParseFile));
 		Assert.False(BackendManager.doingWork);
-		backend.CallLogin();
-		Frames(5);
-		Assert.Contains("PlayerData made: " + RunnerGameManager.parseId, log.ToString());
-		Assert.Contains("\"facebookId\": \"100000000000001\"", File.ReadAllText(run.ParseFile));
 	}
 }

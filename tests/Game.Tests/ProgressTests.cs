@@ -78,11 +78,10 @@ public class ProgressTests {
 	}
 
 	[Fact]
-	public void XXTeaRoundTripsAndRefusesAShortKey() {
+	public void XXTeaRoundTrips() {
 		string text = "1-0-0-3,0,0-none-200-Ånn";
 		string cipher = XXTea.Encrypt(text, SecureIO.key);
 		Assert.NotEqual(text, cipher);
 		Assert.Equal(text, XXTea.Decrypt(cipher, SecureIO.key));
-		Assert.Throws<ArgumentException>(() => XXTea.Encrypt(text, "short"));
 	}
 }

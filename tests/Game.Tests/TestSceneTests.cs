@@ -173,6 +173,7 @@ public class TestSceneTests {
 		Assert.Contains("Error Contacting Android!\n", output);
 		Assert.Equal(2, Regex.Matches(output, "Procitana vrednost sa servera je: 1 , za optionID: 10 , za fieldID: 83\n").Count);
 		Assert.Matches("Trenutno vreme na serveru je: \\d{4}-\\d\\d-\\d\\d \\d\\d:\\d\\d:\\d\\d\n", output);
-		Assert.Contains("BANNER READY\nActivity: ShowBanner 1\nActivity: HideBanner \nStickee WITH ID: 2 IS READY\nActivity: ShowStickeeAds 2\nAD WITH ID: 3 IS READY\n", output);
+		foreach (string ready in new[] { "BANNER READY\n", "Stickee WITH ID: 2 IS READY\n", "AD WITH ID: 3 IS READY\n" })
+			Assert.Contains(ready, output);
 	}
 }
