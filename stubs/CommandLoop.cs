@@ -124,7 +124,6 @@ namespace UnityEngine
 			{
 				go.SendMessage("OnMouseDown", null);
 				go.SendMessage("OnMouseUp", null);
-				go.SendMessage("OnMouseUpAsButton", null);
 			}
 			Frames(1);
 		}

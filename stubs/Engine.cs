@@ -10,8 +10,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None }
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
@@ -28,7 +26,6 @@ namespace UnityEngine
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public HideFlags hideFlags;
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
@@ -214,12 +211,7 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return isEnabled; }
-			set
-			{
-				if (value == isEnabled) return;
-				isEnabled = value;
-				if (gameObject != null && gameObject.activeInHierarchy) EngineHost.EnabledChanged(this, value);
-			}
+			set { isEnabled = value; }
 		}
 		public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy && !destroyed; } }
 	}

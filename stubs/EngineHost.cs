@@ -1,6 +1,6 @@
 // Stand-in for the engine's runtime (UnityEngine): the world of objects, the frame loop in
-// simulated time (1/60 s a frame), Awake/OnEnable/Start/Update/FixedUpdate/LateUpdate called by
-// name, coroutines, Invoke, delayed destruction, Instantiate's deep copy and scene loading with
+// simulated time (1/60 s a frame), Awake/Start/Update/FixedUpdate/LateUpdate called by name,
+// coroutines, Invoke, delayed destruction, Instantiate's deep copy and scene loading with
 // DontDestroyOnLoad. Scenes are registered by index and name with the code that builds them.
 using System;
 using System.Collections;
@@ -64,7 +64,6 @@ namespace UnityEngine
 				live.Add(mb);
 				Call(mb, "Awake", null);
 			}
-			if (mb.enabled && mb.isActiveAndEnabled) Call(mb, "OnEnable", null);
 		}
 
 		internal static void Deactivate(Component c)
@@ -72,17 +71,9 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null || !mb.awoken) return;
 			foreach (Coroutine co in mb.coroutines.ToList()) co.Stop();
-			if (mb.enabled) Call(mb, "OnDisable", null);
 		}
 
-		internal static void EnabledChanged(Behaviour b, bool value)
-		{
-			MonoBehaviour mb = b as MonoBehaviour;
-			if (mb == null || !mb.awoken) return;
-			Call(mb, value ? "OnEnable" : "OnDisable", null);
-		}
-
-		/// <summary>Runs code that builds objects; their Awake and OnEnable wait until it ends.</summary>
+		/// <summary>Runs code that builds objects; their Awake waits until it ends.</summary>
 		public static void Build(Action build)
 		{
 			building++;
@@ -140,16 +131,12 @@ namespace UnityEngine
 			catch (TargetInvocationException e)
 			{
 				Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + mb.GetType().Name + "." + name + ")\n" + e.InnerException.StackTrace);
-				if (ThrowErrors) throw e.InnerException;
 				return null;
 			}
 			if (result is IEnumerator && (name == "Start" || name == "Awake" || name == "OnLevelWasLoaded" || name.StartsWith("OnTrigger") || name.StartsWith("OnCollision")))
 				StartCoroutine(mb, (IEnumerator)result);
 			return result;
 		}
-
-		/// <summary>When true a script's exception stops the run instead of being logged.</summary>
-		public static bool ThrowErrors;
 
 		internal static void SendMessage(GameObject go, string method, object arg)
 		{
@@ -191,7 +178,6 @@ namespace UnityEngine
 				{
 					Debug.Log(ex.GetType().Name + ": " + ex.Message + " (coroutine of " + co.owner.GetType().Name + ")\n" + ex.StackTrace);
 					co.Stop();
-					if (ThrowErrors) throw;
 					return;
 				}
 				if (!more) { co.stack.Pop(); continue; }
@@ -270,24 +256,22 @@ namespace UnityEngine
 			{
 				foreach (GameObject g in go.Subtree().Reverse().ToList())
 				{
-					foreach (Component c in g.components.ToList()) DestroyComponent(c, g.activeInHierarchy);
+					foreach (Component c in g.components.ToList()) DestroyComponent(c);
 				}
 				foreach (GameObject g in go.Subtree().ToList()) { g.destroyed = true; objects.Remove(g); }
 				if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
 				return;
 			}
 			Component comp = o as Component;
-			if (comp != null) { DestroyComponent(comp, comp.gameObject.activeInHierarchy); comp.gameObject.components.Remove(comp); }
+			if (comp != null) { DestroyComponent(comp); comp.gameObject.components.Remove(comp); }
 			else o.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c, bool active)
+		static void DestroyComponent(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && mb.awoken)
 			{
-				if (active && mb.enabled) Call(mb, "OnDisable", null);
-				Call(mb, "OnDestroy", null);
 				foreach (Coroutine co in mb.coroutines.ToList()) co.Stop();
 				live.Remove(mb);
 				timers.RemoveAll(t => t.owner == mb);

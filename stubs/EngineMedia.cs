@@ -16,7 +16,6 @@ namespace UnityEngine
 	{
 		public float time;
 		public string functionName;
-		public string stringParameter;
 	}
 
 	public class AnimationClip : Object
@@ -62,7 +61,7 @@ namespace UnityEngine
 				EngineHost.Schedule(Time.time + e.time / s, () =>
 				{
 					if (!owner.destroyed && owner.gameObject.activeInHierarchy && stillPlaying())
-						owner.gameObject.SendMessage(e.functionName, e.stringParameter);
+						owner.gameObject.SendMessage(e.functionName, null);
 				});
 			}
 			foreach (var curve in clip.curves)
@@ -160,7 +159,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		public List<AnimationClip> clips = new List<AnimationClip>();
 		[NonSerialized] Dictionary<string, AnimationState> statesByName = new Dictionary<string, AnimationState>();
 		[NonSerialized] string playing;
@@ -205,8 +203,7 @@ namespace UnityEngine
 		{
 			if (playing != name) return false;
 			AnimationState s = this[name];
-			WrapMode w = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-			return w == WrapMode.Loop || (Time.time - playStart) * Math.Max(Math.Abs(s.speed), 1e-3f) < s.length;
+			return s.wrapMode == WrapMode.Loop || (Time.time - playStart) * Math.Max(Math.Abs(s.speed), 1e-3f) < s.length;
 		}
 		internal override void EngineAwake() { if (playAutomatically && clip != null && enabled) Play(); }
 	}
@@ -214,12 +211,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1;
-		public bool loop, mute, playOnAwake;
+		public bool loop;
 		[NonSerialized] bool playing;
 		public bool isPlaying { get { return playing && enabled; } }
 		public void Play() { if (enabled) playing = true; }
 		public void Stop() { playing = false; }
-		internal override void EngineAwake() { if (playOnAwake) Play(); }
 	}
 
 	public class ParticleSystem : Component
@@ -232,8 +228,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset;
-		public void SetTextureOffset(string n, Vector2 v) { if (n == "_MainTex") mainTextureOffset = v; }
+		public void SetTextureOffset(string n, Vector2 v) { }
 	}
 
 	public class Renderer : Component
@@ -245,19 +240,16 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public int[] triangles = new int[0];
 		public int vertexCount { get { return vertices.Length; } }
 		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes)
 		{
-			var verts = new List<Vector3>(); var tris = new List<int>();
+			var verts = new List<Vector3>();
 			foreach (CombineInstance ci in combine)
 			{
 				if (ci.mesh == null) continue;
-				int b = verts.Count;
 				verts.AddRange(ci.mesh.vertices.Select(v => ci.transform.MultiplyPoint(v)));
-				tris.AddRange(ci.mesh.triangles.Select(i => i + b));
 			}
-			vertices = verts.ToArray(); triangles = tris.ToArray();
+			vertices = verts.ToArray();
 		}
 	}
 	public struct CombineInstance { public Mesh mesh; public Matrix4x4 transform; }

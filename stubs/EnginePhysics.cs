@@ -16,9 +16,8 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool useGravity = true;
 		public bool isKinematic;
-		public float mass = 1;
 		public RigidbodyConstraints constraints;
-		public void AddForce(Vector3 f) { velocity += f / mass * Time.fixedDeltaTime; }
+		public void AddForce(Vector3 f) { velocity += f * Time.fixedDeltaTime; }
 		internal override void EngineAdded() { Physics.Track(this); }
 	}
 
@@ -163,8 +162,6 @@ namespace UnityEngine
 			triggerPairs = newTriggers;
 			foreach (var p in newContacts)
 				Pair(contactPairs.Contains(p) ? "OnCollisionStay" : "OnCollisionEnter", p.Item1, p.Item2, true);
-			foreach (var p in contactPairs)
-				if (!newContacts.Contains(p)) Pair("OnCollisionExit", p.Item1, p.Item2, true);
 			contactPairs = newContacts;
 		}
 

@@ -14,10 +14,8 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static float fixedDeltaTime = 1f / 60f;
 		public static float timeScale = 1f;
-		public static int frameCount { get; private set; }
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 
@@ -25,10 +23,8 @@ namespace UnityEngine
 		{
 			deltaTime = dt * timeScale;
 			time += deltaTime;
-			realtimeSinceStartup += dt;
-			frameCount++;
 		}
-		internal static void Reset() { time = deltaTime = realtimeSinceStartup = levelLoadTime = 0; timeScale = 1; frameCount = 0; }
+		internal static void Reset() { time = deltaTime = levelLoadTime = 0; timeScale = 1; }
 	}
 
 	public enum TouchPhase { Began, Moved, Ended, Canceled }
@@ -115,8 +111,7 @@ namespace UnityEngine
 	{
 		public static int width = 720, height = 1280;
 		public static float dpi = 320;
-		public static bool fullScreen = true;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
 
 	public static class Debug
@@ -161,15 +156,15 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void SetInt(string key, int v) { Set(key, v); }
 		public static void SetString(string key, string v) { Set(key, v); }
-		public static int GetInt(string key, int def = 0)
+		public static int GetInt(string key)
 		{
 			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : def;
+			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : 0;
 		}
-		public static string GetString(string key, string def = "")
+		public static string GetString(string key)
 		{
 			JsonElement e;
-			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : def;
+			return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : "";
 		}
 	}
 

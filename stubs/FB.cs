@@ -126,7 +126,7 @@ public static class FB
 			callback(result);
 	}
 
-	public static void AppRequest(string message, string[] to = null, Action<FBResult> callback = null)
+	public static void AppRequest(string message, string[] to, Action<FBResult> callback)
 	{
 		FBResult result;
 		if (!IsLoggedIn)

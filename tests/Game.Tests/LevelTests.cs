@@ -133,12 +133,12 @@ public class LevelTests {
 		Assert.Contains("speedUpActive=True,", player[0]);
 		Assert.Contains("velocity=(0.0, 0.0, 82.3)", player[0]);
 		Assert.Contains("invertedControlsActive=True,", player[1]);
-		Assert.Contains("Image: sprite=null, overrideSprite=null, fillAmount=1, color=RGBA(1.000, 1.000, 1.000, 1.000), material=null, hideFlags=None, enabled=True", road);
+		Assert.Contains("Image: sprite=null, overrideSprite=null, fillAmount=1, color=RGBA(1.000, 1.000, 1.000, 1.000), enabled=True", road);
 		Assert.Contains("greenSewersNumber=1, speedUpsNumber=1,", road);
 
 		// Mission 45 with this seed starts with the second band's sequence: its road hole opens at the start.
 		string hole = Saved(45).Play("load Level\nwait 5\ntap\nwait 0.5\nshow RoadHole\nwait 13.5\nshow RonModel\nshow LevelManager\n");
-		Assert.Contains("clips=[RoadHoleOpen], hideFlags=None, isPlaying=True", hole);
+		Assert.Contains("clips=[RoadHoleOpen], isPlaying=True", hole);
 		Assert.Contains("RonModel at (0.0, -6.7, 314.1) inactive", hole);
 		Assert.Contains("deathObstacle=RoadHole,", hole);
 		string ramp = Saved(45).Play("load Level\nwait 5\ntap\nswipe left\nwait 15.5\nshow RampaLeft\nwait 0.4\nshow RampaLeft\n");

@@ -15,8 +15,8 @@ public class TestSceneTests {
 
 	// What `show NAME` prints for a panel: its CanvasGroup and the IsOpen bool of its Animator.
 	static string Panel(string name, bool interactable, string parameters) {
-		return name + " at (0.0, 0.0, 0.0) active\n  CanvasGroup: alpha=1, interactable=" + interactable + ", blocksRaycasts=" + interactable
-			+ ", hideFlags=None\n  Animator: speed=1, clips=[], transitions=[[IsOpen, Open] [!IsOpen, Closed]], parameters=[" + parameters + "]";
+		return name + " at (0.0, 0.0, 0.0) active\n  CanvasGroup: interactable=" + interactable + ", blocksRaycasts=" + interactable
+			+ "\n  Animator: speed=1, clips=[], transitions=[[IsOpen, Open] [!IsOpen, Closed]], parameters=[" + parameters + "]";
 	}
 
 	// A game center where Ann (500) and the player (300) have scores, and a save in which the player
@@ -141,11 +141,11 @@ public class TestSceneTests {
 		string output = new GameRun().Play("load Test\nwait 3.95\nshow ScreenSize\nwait 0.1\nshow ScreenSize\nshow FPS\nshow Faller\nshow CombinedMesh\nshow MeshPart2\n");
 		Assert.Contains("ScreenSize at (0.0, 0.0, 0.0) active\n  Text: text=\"\"", output);
 		Assert.Contains("ScreenSize at (0.0, 0.0, 0.0) active\n  Text: text=\"720 x 1280\"", output);
-		Assert.Contains("Text: text=\"60.00 FPS\", fontSize=14, color=RGBA(0.000, 1.000, 0.000, 1.000)", output);
+		Assert.Contains("Text: text=\"60.00 FPS\", color=RGBA(0.000, 1.000, 0.000, 1.000)", output);
 		// only the body that lands on the object tagged Ground is logged
 		Assert.Single(Regex.Matches(output, "jeeeeeeeeej"));
 		Assert.Contains("Faller at (10.0, 1.0, 0.0) active", output);
-		Assert.Contains("CombinedMesh at (0.0, 0.0, 30.0) active\n  MeshFilter: mesh=, hideFlags=None, vertexCount=6", output);
+		Assert.Contains("CombinedMesh at (0.0, 0.0, 30.0) active\n  MeshFilter: mesh=, vertexCount=6", output);
 		Assert.Contains("MeshPart2 at (1.0, 0.0, 30.0) inactive", output);
 	}
 
