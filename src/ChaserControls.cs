@@ -23,6 +23,7 @@ public class ChaserControls : MonoBehaviour {
 	void Start () {
 		player = LevelManager.levelManager.player;
 		jumpStrength = ((PlayerControlls)player.GetComponent("PlayerControlls")).jumpStrength;
+		overlapRadius = ((PlayerControlls)player.GetComponent("PlayerControlls")).overLapRadius;
 		anim = GetComponent<Animator>();
 		chaserCurrentLane = 0;
 		lanesDistance = ((PlayerControlls)player.GetComponent("PlayerControlls")).lanesDistance;

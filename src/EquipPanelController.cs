@@ -91,7 +91,7 @@ public class EquipPanelController : MonoBehaviour {
 				itemPrices[i].text=prices[i].ToString();
 				break;
 			case 1:
-				itemStatusImages[i].overrideSprite=spriteLocked;
+				itemStatusImages[i].overrideSprite=spriteUnlocked;
 				itemPrices[i].text=prices[i].ToString();
 				break;
 			case 2:

@@ -19,6 +19,7 @@ player=GameObject.Find("RabbitPlayer2");
 
 void Update()
 {
+if (Time.deltaTime == 0) return;
 timeleft -= Time.deltaTime;
 accum += Time.timeScale / Time.deltaTime;
 ++frames;

@@ -158,6 +158,7 @@ public class LeaderboardMenu : MonoBehaviour {
 		{
 			mainMenu.CloseLeaderboard();
 			mainMenu.ShowErrorMessage();
+			yield break;
 		}
 		if (backendManager.scores != null) {
 			switch (type) {

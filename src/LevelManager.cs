@@ -1236,7 +1236,7 @@ public class LevelManager : MonoBehaviour {
         {
 
             int playerPosition = Mathf.CeilToInt(player.transform.position.z - startPosition) * multiplier;
-            distance = Mathf.CeilToInt((playerPosition / 17));
+            distance = Mathf.CeilToInt((playerPosition / 17f));
             //This must be x2 so it must be distance*2
             scoreText.text = (distance * 2 + points).ToString();
 

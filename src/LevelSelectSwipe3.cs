@@ -1,6 +1,6 @@
 /*
  * Moves the level-select object along z as the finger drags vertically, then lets it glide after
- * release. Press resets the drag, hold applies it each frame, and release starts the glide.
+ * release. Press resets the drag, hold applies each frame's move, and release starts the glide.
  */
 using UnityEngine;
 
@@ -32,13 +32,13 @@ public class LevelSelectSwipe3 : MonoBehaviour {
         }
 
         if (Input.GetMouseButton(0)) {
-            // The offset is measured from the press point, not the last frame, so it is applied
-            // again every frame: a finger 100 pixels below the start with speed 2 moves the object
-            // 50 units per frame, even when held still.
+            // The offset is measured from the last frame's finger, so a finger 100 pixels below
+            // the press point with speed 2 has moved the object 50 units, and holding still stops it.
             yDeg = fingerStartPosition.y - Input.mousePosition.y;
             oldPosition = transform.position;
             newPosition = new Vector3(transform.position.x, transform.position.y, transform.position.z - (yDeg) / speed);
             transform.position = newPosition;
+            fingerStartPosition = Input.mousePosition;
             velocity = Input.mousePosition + new Vector3(0, 2.0f, 0);
         }
 
@@ -47,9 +47,10 @@ public class LevelSelectSwipe3 : MonoBehaviour {
             startTime = Time.time;
         }
 
-        // The glide lasts yDeg seconds after release, and each frame it covers deltaTime times
-        // lerpingSpeed of the way toward z minus yDeg; a zero or negative yDeg ends it at once.
-        if (lerping && startTime + (yDeg) > Time.time) {
+        // The glide lasts 1 / lerpingSpeed seconds after release, and each frame it covers deltaTime
+        // times lerpingSpeed of the way toward z minus yDeg, so it carries the last frame's yDeg on
+        // in either direction.
+        if (lerping && startTime + 1 / lerpingSpeed > Time.time) {
             oldPosition = transform.position;
             newPosition = new Vector3(transform.position.x, transform.position.y, (transform.position.z - (yDeg)));
             transform.position = Vector3.Lerp(oldPosition, newPosition, Time.deltaTime * lerpingSpeed);

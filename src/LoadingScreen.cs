@@ -13,13 +13,14 @@ public class LoadingScreen : MonoBehaviour {
 
     void Awake() {
         // The first instance persists through scene changes; any later copy is destroyed so only
-        // one loading screen stays.
+        // one loading screen stays, and leaves the static fields to the first.
         if (loadingScreen == null) {
             DontDestroyOnLoad(gameObject);
             loadingScreen = this;
         }
         else if (loadingScreen != this) {
             Destroy(gameObject);
+            return;
         }
 
         anim = GetComponent<Animator>();

@@ -44,9 +44,9 @@ public class MainMenuPlayerController : MonoBehaviour {
 			anim.Play ("Running");
 		}
 		if (fromMission > toMission) {
-			transform.Rotate (new Vector3 (0, 180, 0));
+			transform.rotation = Quaternion.Euler (0, 180, 0);
 		} else if (fromMission < toMission) {
-			transform.Rotate (new Vector3 (0, 0, 0));
+			transform.rotation = Quaternion.Euler (0, 0, 0);
 		}
 		speed = 16f / Mathf.Abs(missionPositions [fromMission].position.z - missionPositions [toMission].position.z);
 

@@ -239,15 +239,14 @@ public class MainMenuSceneController : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Before 2.25 seconds since the scene loaded it only waits one frame and ends; after that it
-    /// applies the stored width and height full screen.
+    /// Waits frame by frame until 2.25 seconds since the scene loaded, then applies the stored
+    /// width and height full screen.
     /// </summary>
     IEnumerator WaitFoResolutionChange()
     {
-        if (Time.timeSinceLevelLoad < 2.25f)
+        while (Time.timeSinceLevelLoad < 2.25f)
             yield return new WaitForEndOfFrame();
-        else
-            Screen.SetResolution(RunnerGameManager.width, RunnerGameManager.height, true);
+        Screen.SetResolution(RunnerGameManager.width, RunnerGameManager.height, true);
     }
 
     IEnumerator WaitForLevelLoadAsync()

@@ -15,8 +15,8 @@ public class MenuManager_me: MonoBehaviour {
             CurrentMenu.IsOpen = false;
 
         CurrentMenu = menu;
-        CurrentMenu.IsOpen = true;
-
         menu.gameObject.SetActive(true);
+
+        CurrentMenu.IsOpen = true;
     }
 }

@@ -112,8 +112,8 @@ public class RunnerGameManager : MonoBehaviour {
 			modelConfiguration[2] = 16;
 
             
-			// With no save yet, SetInitialize writes the default save and fills the statics; the
-			// assignments that follow repeat the same defaults.
+			// With no save yet, SetInitialize writes the default save and fills the statics, both
+			// friend lists included; the assignments that follow repeat the same defaults.
 			if(!PlayerPrefs.HasKey("PlayerData"))
 			{
 				SetInitialize();
@@ -124,10 +124,6 @@ public class RunnerGameManager : MonoBehaviour {
 				coins = 200;
 				playerState = 0; // 0 - unregistered - 1 - fb - 2 - email - 3 - mobility
 				fbname = "none";
-				invitedFriends.Add("none");
-				invitedFriends.Add("none");
-				instaledFriendsRewareded.Add("none");
-				instaledFriendsRewareded.Add("none");
 				VALRALORFbId = "none";
 				VALRALORLoggedIn = 0;
 				VALRALORUserId = "none";
@@ -147,10 +143,10 @@ public class RunnerGameManager : MonoBehaviour {
 		else if(instance != this)
 		{
 			Destroy(gameObject);
+			return;
 		}
 
-		// This and the rest of Awake run for every instance, including a copy that is being
-		// destroyed.
+		// The rest of Awake runs only for the kept instance.
 		missionsDefinitions = missionsConfigFile.text.Split('\n');
 		
 		if(!PlayerPrefs.HasKey("Sound"))
@@ -455,7 +451,7 @@ public class RunnerGameManager : MonoBehaviour {
 		{
 			instaledFriendsRewareded.Add(instaledFriendsRewaredData[i]);
 		}
-		fbname = data[18];
+		fbname = string.Join("-", data, 18, data.Length - 18);
 		// These two are not stored in the save; they are rebuilt from facebookId and fbname.
 		VALRALORFbId = facebookId;
 		VALRALORUserName = fbname;

@@ -123,7 +123,6 @@ public class SoundManager : MonoBehaviour {
     public static void TurnOnAllSounds() {
         PlayerPrefs.SetInt("Sound", 1);
         LevelManager.sound = true;
-        // Sets the flag back on and starts the same six sources that TurnOffAllSounds stops.
-        magnetCollectedSound.Play(); springCollectedSound.Play(); runningSound.Play(); deathSound1.Play(); deathSound2.Play(); deathSound3.Play();
+        // Only sets the flag back on; PlayerControlls starts the running loop again on the ground.
     }
 }

@@ -84,9 +84,9 @@ public class WBGameCenter : MonoBehaviour
 
     public static IEnumerator RegisterPlayerWithId(string playerID, string faceID, string username)
     {
-        _link = serverBaseUrl + "/register2.php?identityID=" + bundleIdentifier + "&userName=" + username + "&faceID=" + faceID;
+        _link = serverBaseUrl + "/register2.php?identityID=" + bundleIdentifier + "&userName=" + System.Uri.EscapeDataString(username) + "&faceID=" + faceID + "&playerID=" + playerID;
 
-        string escLink = System.Uri.EscapeUriString(_link);
+        string escLink = _link;
 
         wwwObject = new WWW(escLink);
         yield return wwwObject;
@@ -278,9 +278,9 @@ public class WBGameCenter : MonoBehaviour
 
         if (_registeredOnServer)
         {
-            _link = serverBaseUrl + "/changeUsername.php?identityID=" + bundleIdentifier + "&userName=" + username + "&faceID=" + faceID + "&playerID=" + playerID;
+            _link = serverBaseUrl + "/changeUsername.php?identityID=" + bundleIdentifier + "&userName=" + System.Uri.EscapeDataString(username) + "&faceID=" + faceID + "&playerID=" + playerID;
 
-            string escLink = System.Uri.EscapeUriString(_link);
+            string escLink = _link;
 
             wwwObject = new WWW(escLink);
             yield return wwwObject;

@@ -19,7 +19,7 @@ public class XXTea {
         }
         uint[] v = ToLongs(new UTF8Encoding().GetBytes(text));
         if (v.Length == 1) {
-            v[0] = 0;
+            v = new uint[] { v[0], 0 };
         }
         uint[] k = ToLongs(new UTF8Encoding().GetBytes(password.Substring(0, 16)));
         uint n = (uint)v.Length;

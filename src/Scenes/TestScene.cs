@@ -31,7 +31,9 @@ public static class TestScene {
 		MenuManager_me managerMe = new GameObject("MenuManager_me").AddComponent<MenuManager_me>();
 		managerMe.Menu1 = Panel("Menu1", canvas).gameObject.AddComponent<Menu>();
 		managerMe.Menu2 = Panel("Menu2", canvas).gameObject.AddComponent<Menu>();
-		managerMe.Menu3 = Panel("Menu3", canvas).gameObject.AddComponent<Menu>();
+		GameObject menu3 = Panel("Menu3", canvas).gameObject;
+		menu3.SetActive(false);
+		managerMe.Menu3 = menu3.AddComponent<Menu>();
 		managerMe.CurrentMenu = managerMe.Menu1;
 		AddButton(canvas, "ShowMenu2Button", () => managerMe.ShowMenu(managerMe.Menu2));
 		AddButton(canvas, "ShowMenu3Button", () => managerMe.ShowMenu(managerMe.Menu3));

@@ -4,9 +4,10 @@
  * none) and answers, for any path ending in the script's name (so a base URL like
  * http://127.0.0.1:8090/GameCenter works):
  *
- *   register2.php?identityID=&userName=&faceID=
- *       a new player (name userName, or "Guest<id>" when empty), or the player already registered
- *       with that faceID:                       <message status="YES"><user id=".." name=".."/></message>
+ *   register2.php?identityID=&userName=&faceID=&playerID=
+ *       the player already registered with that faceID, else the player with that playerID, now
+ *       linked to faceID and named userName (when given), else a new player (name userName, or
+ *       "Guest<id>" when empty):               <message status="YES"><user id=".." name=".."/></message>
  *   submit2.php?identityID=&disciplineID=&playerID=&score=&save=YES|NO
  *       records the score with its date; with save=YES it also drops the player's earlier scores in
  *       that discipline, so this one becomes their highest:           <message status="YES"/>
@@ -166,7 +167,7 @@ public static class GameCenterServer
 		bool game = Arg(args, "identityID") != "";
 		XElement answer = null;
 		if (path.EndsWith("/register2.php"))
-			answer = game ? Register(Arg(args, "userName"), Arg(args, "faceID")) : null;
+			answer = game ? Register(Arg(args, "userName"), Arg(args, "faceID"), Arg(args, "playerID")) : null;
 		else if (path.EndsWith("/submit2.php"))
 			answer = game ? Submit(Arg(args, "playerID"), Arg(args, "disciplineID"), Arg(args, "score"), Arg(args, "save")) : null;
 		else if (path.EndsWith("/getscore2.php"))
@@ -199,9 +200,15 @@ public static class GameCenterServer
 			new XElement("user", new XAttribute("id", p.Id), new XAttribute("name", p.Name)));
 	}
 
-	static XElement Register(string userName, string faceId)
+	static XElement Register(string userName, string faceId, string playerId)
 	{
 		Player p = faceId == "" ? null : players.FirstOrDefault(x => x.FaceId == faceId);
+		if (p == null && (p = players.FirstOrDefault(x => x.Id == playerId)) != null)
+		{
+			p.FaceId = faceId;
+			if (userName != "")
+				p.Name = userName;
+		}
 		if (p == null)
 		{
 			lastId++;

@@ -97,7 +97,7 @@ public class BackendTests : IDisposable {
 		Assert.Contains("LoginButtonText at (0.0, 0.0, 0.0) active\n  Text: text=\"Log out\"", output);
 		string record = File.ReadAllText(game.ParseFile);
 		Assert.Contains("\"missionUnlocked\": 5,", record);
-		Assert.Contains("\"points\": 246,", record);
+		Assert.Contains("\"points\": 248,", record);
 		game.Play("wait 7\ntap SettingsButton\ntap LoginButton\nwait 1\nquit\n");
 		Assert.DoesNotContain("Log out", game.Play("wait 7\ntap SettingsButton\nshow LoginButtonText\n"));
 	}
@@ -141,7 +141,7 @@ public class BackendTests : IDisposable {
 	public void InviteSignsAGuestInThenSendsTheInvitationAndKeepsTheIds() {
 		string output = Game(GameCenterServer.Start(0)).Play("wait 7\ntap EarnButton\ntap InviteFriendsButton\nwait 3\ntap InviteFriendsButton\nwait 1\nshow CoinsText\n");
 		Assert.Contains("Logged in as Me (100000000000001)", output);
-		Assert.Contains("Invited: none,none,none,none,2001,2002", output);
+		Assert.Contains("Invited: none,none,2001,2002", output);
 		Assert.EndsWith("2001,2002", Saved()[14]);
 		Assert.Matches("PlayerData saved: \\w+\\n", output);
 		Assert.Contains("CoinsText at (0.0, 0.0, 0.0) active\n  Text: text=\"200\"", output);
@@ -192,6 +192,10 @@ public class BackendTests : IDisposable {
 		Frames(3);
 		Assert.Single(Regex.Matches(log.ToString(), "Player Successfully Registered!  UserID: 1Username: Guest1"));
 		Assert.Equal(1, RunnerGameManager.VALRALORLoggedIn);
+		// a sign-in with Facebook links the guest's account instead of making another
+		WBGameCenter.RegisterFacebok("100000000000001", "Me");
+		Frames(3);
+		Assert.Contains("Player Successfully Registered!  UserID: 1Username: Me", log.ToString());
 		WBGameCenter.gameCenterSingleton.StartCoroutine(WBGameCenter.ChangeUsername("Runner", "", "1"));
 		Frames(3);
 		Assert.Equal("Runner", WBGameCenter.GetUsername());

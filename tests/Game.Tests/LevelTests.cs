@@ -52,8 +52,8 @@ public class LevelTests {
 		Assert.DoesNotContain("Exception", output);
 		string[] player = Shown(output, "Player");
 		Assert.StartsWith("Player at (0.0, -6.7, 14.0) active", player[0]);
-		Assert.Contains("Score: 36\n", output);
-		Assert.Contains("Distance: 202\n", output);
+		Assert.Contains("Score: 38\n", output);
+		Assert.Contains("Distance: 201\n", output);
 		Assert.StartsWith("Player at (0.0, -6.7, 116.2) active", player[1]);
 		Assert.StartsWith("Main Camera at (0.0, 3.9, 103.8)", Shown(output, "Main Camera")[0]);
 		Assert.StartsWith("ChaserMan at (0.0, -6.7, 109.2)", Shown(output, "ChaserMan")[0]);
@@ -88,7 +88,7 @@ public class LevelTests {
 	public void CoinsCountOneEachTwoWithDoubleCoinsAMagnetPullsThemInAndTheCoinMissionCountsDown() {
 		string magnet = Saved(3).Play("load Level\nwait 5\ntap\nwait 12\nshow\nwait 5\nshow\nwait 20\nshow\n");
 		Assert.DoesNotContain("Exception", magnet);
-		Assert.Contains("Score: 115\nCollectablesCount: 5\nCollectablesCountMission: 21\n", magnet);
+		Assert.Contains("Score: 117\nCollectablesCount: 5\nCollectablesCountMission: 21\n", magnet);
 		Assert.Contains("CollectablesCount: 20\nCollectablesCountMission: 6\n", magnet);
 		Assert.Contains("MissionPanelText1: 0\n", magnet);
 		// coins under the magnet that were collected and hidden are not pulled in again when the stretch is reused
@@ -162,7 +162,7 @@ public class LevelTests {
 		string output = Saved(1).Play("load Level\nwait 5\ntap\nswipe left\nwait 11\nshow\nwait 1\nshow Player\nwait 2\nshow\n");
 		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("dead=True,", output);
-		Assert.Single(Regex.Matches(output, "PointsCollectedGameover: 86\nCoinsCollectedGameover: 0\nKissesNumberGameover: 3\n"));
+		Assert.Single(Regex.Matches(output, "PointsCollectedGameover: 88\nCoinsCollectedGameover: 0\nKissesNumberGameover: 3\n"));
 		Assert.Contains("Activity: interstitial 2 shown", output);
 
 		// A shield picked up at 310 takes the hit of the barrier at 370 and clears what lies near; the next one kills.
@@ -217,19 +217,19 @@ public class LevelTests {
 		string output = run.Play("load Level\nwait 5\ntap\nwait 12\nswipe up\nwait 1.6\nswipe up\nwait 1.6\nswipe up\nwait 1.6\nswipe up\nwait 1.6\nswipe up\nwait 1\nshow\nshow Player\n"
 			+ "tap NextButton\nwait 4\nshow RunnerGameManager\nshow\n");
 		Assert.DoesNotContain("Exception", output);
-		Assert.Contains("PointsCollectedLevelCompleted: 246\nCoinsCollectedLevelCompleted: 20\n", output);
+		Assert.Contains("PointsCollectedLevelCompleted: 248\nCoinsCollectedLevelCompleted: 20\n", output);
 		Assert.Contains("GlobalCoinsNumber: 220\n", output);
 		Assert.Contains("button: NextButton\n", output);
 		Assert.DoesNotContain("button: LevelFinished", output);
 		Assert.Contains("RotationScript: speed=90, enabled=True", output);
 		Assert.Contains("missionUnlocked=5, missionSelected=5,", output);
-		Assert.Contains("coins=220, points=246,", output);
-		Assert.Contains("levelPoints=[0 0 0 0 246 0", output);
+		Assert.Contains("coins=220, points=248,", output);
+		Assert.Contains("levelPoints=[0 0 0 0 248 0", output);
 		Assert.Contains("scene: MainMenu", output);
 		Assert.Contains("Headline: Level 5\n", output);
 		string save = run.Progress();
 		Assert.StartsWith("1-5-", save);
-		Assert.Contains("-220-246-0-3-0,0,0,0,246,0,", save);
+		Assert.Contains("-220-248-0-3-0,0,0,0,248,0,", save);
 	}
 
 	[Fact]
@@ -240,11 +240,11 @@ public class LevelTests {
 		Assert.Contains("CurrentLevelText: Endless\n", output);
 		Assert.Contains("no object MissionPanel1", output);
 		Assert.Contains("sequencesList=[Sequence_1_1 Sequence_2_1 Sequence_3_1 Sequence_4_1]", output);
-		Assert.Contains("PointsCollectedGameover: 134\n", output);
+		Assert.Contains("PointsCollectedGameover: 136\n", output);
 		string[] manager = Shown(output, "RunnerGameManager");
-		Assert.Contains(" points=134,", manager[0]);
+		Assert.Contains(" points=136,", manager[0]);
 		Assert.Contains("Loading scene 1 (MainMenu)", output);
-		Assert.Contains(" points=134,", manager[1]);
+		Assert.Contains(" points=136,", manager[1]);
 	}
 
 	[Fact]
@@ -352,7 +352,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void TurningAllSoundsOffAndOnSavesTheChoiceAndStopsOrPlaysTheSoundManagersSources() {
+	public void TurningAllSoundsOffAndOnSavesTheChoiceStopsTheSoundManagersSourcesAndStartsNone() {
 		System.Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", new GameRun().PrefsFile);
 		UnityEngine.EngineHost.Reset();
 		UnityEngine.EngineHost.Build(() => {
@@ -361,13 +361,14 @@ public class LevelTests {
 				field.SetValue(sounds, new UnityEngine.GameObject(field.Name).AddComponent<UnityEngine.AudioSource>());
 		});
 		var six = new[] { SoundManager.magnetCollectedSound, SoundManager.springCollectedSound, SoundManager.runningSound, SoundManager.deathSound1, SoundManager.deathSound2, SoundManager.deathSound3 };
-		SoundManager.TurnOnAllSounds();
-		Assert.True(LevelManager.sound);
-		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("Sound"));
-		Assert.All(six, s => Assert.True(s.isPlaying));
+		foreach (var s in six) s.Play();
 		SoundManager.TurnOffAllSounds();
 		Assert.False(LevelManager.sound);
 		Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("Sound"));
+		Assert.All(six, s => Assert.False(s.isPlaying));
+		SoundManager.TurnOnAllSounds();
+		Assert.True(LevelManager.sound);
+		Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("Sound"));
 		Assert.All(six, s => Assert.False(s.isPlaying));
 	}
 }

@@ -18,12 +18,14 @@ public class ProgressTests {
 
 		// the save as it would stand after play: coins spent, a level won, the tutorial done
 		run.Save(save.Replace("-none-none-200-0-0-3-", "-none-none-777-0-0-3-").Replace("1-0-0-", "1-4-2-"), 0);
-		string second = run.Play("wait 8\npause\nload Splash\nwait 1\nshow RunnerGameManager\n");
+		string second = run.Play("wait 8\npause\nload Splash\nwait 1\nshow RunnerGameManager\nshow LoadingScreenHolder\n");
 		Assert.Contains("missionUnlocked=4, missionSelected=2,", second);
 		Assert.Contains("coins=777,", second);
 		Assert.Contains("isTutorial=False,", second);
 		Assert.Contains("On app pause exec", second);
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(second, "RunnerGameManager at"));
+		// the splash's second loading screen is dropped and leaves the kept one's animator in place
+		Assert.Contains("anim=LoadingScreenHolder,", second);
 
 		string third = run.Play("wait 1\nshow RunnerGameManager\n");
 		Assert.Contains("coins=777,", third);
@@ -83,5 +85,7 @@ public class ProgressTests {
 		string cipher = XXTea.Encrypt(text, SecureIO.key);
 		Assert.NotEqual(text, cipher);
 		Assert.Equal(text, XXTea.Decrypt(cipher, SecureIO.key));
+		// a text of one block (four bytes or fewer) round-trips too
+		Assert.Equal("1-0", XXTea.Decrypt(XXTea.Encrypt("1-0", SecureIO.key), SecureIO.key));
 	}
 }

@@ -77,11 +77,13 @@ public class TestSceneTests {
 
 	[Fact]
 	public void MenuManagerMeOpensItsMenuAndShowMenuSwitches() {
-		string output = new GameRun().Play(Load + "show Menu1\nshow Menu2\ntap ShowMenu2Button\nshow Menu1\nshow Menu2\n");
+		string output = new GameRun().Play(Load + "show Menu1\nshow Menu2\ntap ShowMenu2Button\nshow Menu1\nshow Menu2\ntap ShowMenu3Button\nshow Menu3\n");
 		Assert.Contains(Panel("Menu1", true, "[IsOpen, True]"), output);
 		Assert.Contains(Panel("Menu2", false, ""), output);
 		Assert.Contains(Panel("Menu1", false, "[IsOpen, False]"), output);
 		Assert.Contains(Panel("Menu2", true, "[IsOpen, True]"), output);
+		// a menu never active before opens too
+		Assert.Contains(Panel("Menu3", true, "[IsOpen, True]"), output);
 	}
 
 	[Fact]
@@ -129,11 +131,13 @@ public class TestSceneTests {
 
 	[Fact]
 	public void LevelSelectSwipe3MovesWhileDraggedAndGlidesAfterRelease() {
-		string output = new GameRun().Play(Load + "drag 0 -20\nshow LevelSelect\nwait 1\nshow LevelSelect\nwait 30\nshow LevelSelect\n");
-		// held: 2 + 4 + ... + 20 pixels below the press, halved, each frame; then 20 s of glide
-		Assert.Contains("LevelSelect at (0.0, 0.0, -55.7) active", output);
-		Assert.Contains("LevelSelect at (0.0, 0.0, -95.7) active", output);
-		Assert.Contains("LevelSelect at (0.0, 0.0, -855.7) active", output);
+		string output = new GameRun().Play(Load + "drag 0 -20\nshow LevelSelect\nwait 1\nshow LevelSelect\ndrag 0 20\nshow LevelSelect\nwait 1\nshow LevelSelect\n");
+		// it follows the finger, 20 pixels halved; then the glide carries the last frame's 2 pixels
+		// on, downward and upward alike
+		Assert.Contains("LevelSelect at (0.0, 0.0, -10.1) active", output);
+		Assert.Contains("LevelSelect at (0.0, 0.0, -12.1) active", output);
+		Assert.Contains("LevelSelect at (0.0, 0.0, -2.0) active", output);
+		Assert.Contains("LevelSelect at (0.0, 0.0, 0.0) active", output);
 	}
 
 	[Fact]
