@@ -11,12 +11,11 @@ public class MenuManager_me: MonoBehaviour {
     }
 
     public void ShowMenu(Menu menu) {
+        menu.gameObject.SetActive(true);
         if(CurrentMenu != null)
             CurrentMenu.IsOpen = false;
 
         CurrentMenu = menu;
-        menu.gameObject.SetActive(true);
-
         CurrentMenu.IsOpen = true;
     }
 }
