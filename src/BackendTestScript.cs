@@ -50,8 +50,7 @@ public class BackendTestScript : MonoBehaviour {
 				// the first matching record.
 				Debug.Log("task completed ");
 				// Query succeeded.
-				ParseObject p = t.Result as ParseObject;
-				pobj = p;
+				pobj = t.Result;
 			}
 			else if (t.IsFaulted || t.IsCanceled)
 			{

@@ -78,10 +78,8 @@ public class LeaderboardMenu : MonoBehaviour {
 			friendsButton.image.overrideSprite=friendsSelected;
 			friendsButton.interactable=false;
 			break;
-#pragma warning disable 162
 		default:
 			break;
-#pragma warning restore 162
 		}
 
 		StartCoroutine (LoadData(index));
@@ -135,10 +133,8 @@ public class LeaderboardMenu : MonoBehaviour {
 		case 3:
 			tag="alltime";
 			break;
-#pragma warning disable 162
 		default:
 			break;
-#pragma warning restore 162
 		}
 
 		loadingBar.SetActive (true);
@@ -210,10 +206,8 @@ public class LeaderboardMenu : MonoBehaviour {
 					}
 				}
 				break;
-				#pragma warning disable 162
 			default:
 				break;
-				#pragma warning restore 162
 			}
 			
 			userRank.text=backendManager.userScore.rank;

@@ -86,9 +86,7 @@ public class WBGameCenter : MonoBehaviour
     {
         _link = serverBaseUrl + "/register2.php?identityID=" + bundleIdentifier + "&userName=" + System.Uri.EscapeDataString(username) + "&faceID=" + faceID + "&playerID=" + playerID;
 
-        string escLink = _link;
-
-        wwwObject = new WWW(escLink);
+        wwwObject = new WWW(_link);
         yield return wwwObject;
 
 
@@ -280,9 +278,7 @@ public class WBGameCenter : MonoBehaviour
         {
             _link = serverBaseUrl + "/changeUsername.php?identityID=" + bundleIdentifier + "&userName=" + System.Uri.EscapeDataString(username) + "&faceID=" + faceID + "&playerID=" + playerID;
 
-            string escLink = _link;
-
-            wwwObject = new WWW(escLink);
+            wwwObject = new WWW(_link);
             yield return wwwObject;
 
 
