@@ -141,7 +141,7 @@ public class BackendManager : MonoBehaviour {
 	{
 		WBGameCenter.RegisterFacebok (fbid, RunnerGameManager.fbname);
 		float waited = 0;
-		while (RunnerGameManager.VALRALORLoggedIn != 1 && waited < 5f) {
+		while (RunnerGameManager.WBGCLoggedIn != 1 && waited < 5f) {
 			waited += Time.deltaTime;
 			yield return null;
 		}

@@ -63,10 +63,10 @@ public class RunnerGameManager : MonoBehaviour {
 
 	public static bool showMissionMenu;
 
-	public static int VALRALORLoggedIn;
-	public static string VALRALORUserId;
-	public static string VALRALORFbId;
-	public static string VALRALORUserName;
+	public static int WBGCLoggedIn;
+	public static string WBGCUserId;
+	public static string WBGCFbId;
+	public static string WBGCUserName;
 
 	public static int continuePrice;
 	public TextAsset pricesConfig;
@@ -124,10 +124,10 @@ public class RunnerGameManager : MonoBehaviour {
 				coins = 200;
 				playerState = 0; // 0 - unregistered - 1 - fb - 2 - email - 3 - mobility
 				fbname = "none";
-				VALRALORFbId = "none";
-				VALRALORLoggedIn = 0;
-				VALRALORUserId = "none";
-				VALRALORUserName = "none";
+				WBGCFbId = "none";
+				WBGCLoggedIn = 0;
+				WBGCUserId = "none";
+				WBGCUserName = "none";
 				location = "none";
 				isTutorial = true;
 			}
@@ -237,9 +237,9 @@ public class RunnerGameManager : MonoBehaviour {
 		playerData += "none" + "-";
 		//invited friends
 		playerData += "none,none" + "-";
-		//VALRALOR_LoggedIn
+		//WBGC_LoggedIn
 		playerData += "0" + "-";
-		//VALRALOR_userId
+		//WBGC_userId
 		playerData += "none" + "-";
 		//instaled friends rewared
 		playerData += "none,none" + "-";
@@ -267,10 +267,10 @@ public class RunnerGameManager : MonoBehaviour {
 		instaledFriendsRewareded.Clear();
 		instaledFriendsRewareded.Add("none");
 		instaledFriendsRewareded.Add("none");
-		VALRALORFbId = "none";
-		VALRALORLoggedIn = 0;
-		VALRALORUserId = "none";
-		VALRALORUserName = "none";
+		WBGCFbId = "none";
+		WBGCLoggedIn = 0;
+		WBGCUserId = "none";
+		WBGCUserName = "none";
 		location = "none";
 
 		upgradesConfiguration[0] = 0;
@@ -359,10 +359,10 @@ public class RunnerGameManager : MonoBehaviour {
 		}
 		invitedFriendsString += invitedFriends[invitedFriends.Count-1].ToString() + "-";
 		playerData += invitedFriendsString;
-		//VALRALOR_LoggedIn
-		playerData += VALRALORLoggedIn.ToString() + "-";
-		//VALRALOR_userId
-		playerData += VALRALORUserId.ToString() + "-";
+		//WBGC_LoggedIn
+		playerData += WBGCLoggedIn.ToString() + "-";
+		//WBGC_userId
+		playerData += WBGCUserId.ToString() + "-";
 		//instaled friends rewared
 		string instaledFriendsString = string.Empty;
 		for(int i = 0 ; i < instaledFriendsRewareded.Count - 1 ; i ++)
@@ -440,10 +440,10 @@ public class RunnerGameManager : MonoBehaviour {
 		{
 			invitedFriends.Add(invitedFriendsData[i]);
 		}
-		//VALRALOR_LoggedIn
-		VALRALORLoggedIn = int.Parse(data[15]);
+		//WBGC_LoggedIn
+		WBGCLoggedIn = int.Parse(data[15]);
 
-		VALRALORUserId = data[16];
+		WBGCUserId = data[16];
 
 		instaledFriendsRewareded.Clear();
 		string[] instaledFriendsRewaredData = data[17].Split(',');
@@ -453,8 +453,8 @@ public class RunnerGameManager : MonoBehaviour {
 		}
 		fbname = string.Join("-", data, 18, data.Length - 18);
 		// These two are not stored in the save; they are rebuilt from facebookId and fbname.
-		VALRALORFbId = facebookId;
-		VALRALORUserName = fbname;
+		WBGCFbId = facebookId;
+		WBGCUserName = fbname;
 
 		if(PlayerPrefs.GetInt("Tutorial") == 1)
 			isTutorial = true;

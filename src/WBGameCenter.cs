@@ -38,7 +38,7 @@ public class WBGameCenter : MonoBehaviour
 
     public static void StartWBGameCenter()
     {
-        if (RunnerGameManager.VALRALORLoggedIn == 1)
+        if (RunnerGameManager.WBGCLoggedIn == 1)
         {
             _registeredOnServer = true;
         }
@@ -47,9 +47,9 @@ public class WBGameCenter : MonoBehaviour
             _registeredOnServer = false;
         }
 
-        _userId = RunnerGameManager.VALRALORUserId;
-        _faceId = RunnerGameManager.VALRALORFbId;
-        _username = RunnerGameManager.VALRALORUserName;
+        _userId = RunnerGameManager.WBGCUserId;
+        _faceId = RunnerGameManager.WBGCFbId;
+        _username = RunnerGameManager.WBGCUserName;
 
         Debug.Log("Finished loading WBGC!");
     }
@@ -69,7 +69,7 @@ public class WBGameCenter : MonoBehaviour
         {
             _faceId = faceID;
 
-            RunnerGameManager.VALRALORFbId = _faceId;
+            RunnerGameManager.WBGCFbId = _faceId;
 
             if (_userId != "none")
             {
@@ -98,12 +98,12 @@ public class WBGameCenter : MonoBehaviour
 
             _registeredOnServer = true;
 
-            RunnerGameManager.VALRALORLoggedIn = 1;
+            RunnerGameManager.WBGCLoggedIn = 1;
             _userId = registerInfo.registeredUser.id;
-            RunnerGameManager.VALRALORUserId = _userId;
+            RunnerGameManager.WBGCUserId = _userId;
 
             _username = registerInfo.registeredUser.name;
-            RunnerGameManager.VALRALORUserName = _username;
+            RunnerGameManager.WBGCUserName = _username;
 
 			Debug.Log("Player Successfully Registered!  UserID: " + _userId + "Username: " + _username);
         }
@@ -172,7 +172,7 @@ public class WBGameCenter : MonoBehaviour
 
     public static List<Score> GetScoreForTimePeriod(string timePeriod, int discipline)
     {
-        if (RunnerGameManager.VALRALORLoggedIn == 1)
+        if (RunnerGameManager.WBGCLoggedIn == 1)
         {
             _registeredOnServer = true;
         }
@@ -181,7 +181,7 @@ public class WBGameCenter : MonoBehaviour
         {
             scoreCheck = false;
 
-            _userId = RunnerGameManager.VALRALORUserId;
+            _userId = RunnerGameManager.WBGCUserId;
 
             _link = serverBaseUrl + "/getScore2.php?identityID=" + bundleIdentifier + "&disciplineID=" + discipline.ToString() + "&playerID=" + _userId + "&period=" + timePeriod;
 
@@ -199,7 +199,7 @@ public class WBGameCenter : MonoBehaviour
 
     public static IEnumerator PostScore(int score, int disciplineId, bool setCurrentAsHighest)
     {
-        if (RunnerGameManager.VALRALORLoggedIn == 1)
+        if (RunnerGameManager.WBGCLoggedIn == 1)
         {
             _registeredOnServer = true;
         }
@@ -216,7 +216,7 @@ public class WBGameCenter : MonoBehaviour
                 setAsHighestConversion = "NO";
             }
 
-            _userId = RunnerGameManager.VALRALORUserId;
+            _userId = RunnerGameManager.WBGCUserId;
 
             _link = serverBaseUrl + "/submit2.php?identityID=" + bundleIdentifier + "&disciplineID=" + disciplineId.ToString() + "&playerID=" + _userId + "&score=" + score.ToString() + "&save=" + setAsHighestConversion;
 
@@ -255,21 +255,21 @@ public class WBGameCenter : MonoBehaviour
     public static void LogOut()
     {
         _userId = "none";
-        RunnerGameManager.VALRALORUserId = "none";
+        RunnerGameManager.WBGCUserId = "none";
         _faceId = "none";
-        RunnerGameManager.VALRALORFbId = "none";
+        RunnerGameManager.WBGCFbId = "none";
         _username = "none";
-        RunnerGameManager.VALRALORUserName = "none";
+        RunnerGameManager.WBGCUserName = "none";
 
         _registeredOnServer = false;
 
-        RunnerGameManager.VALRALORLoggedIn = 0;
+        RunnerGameManager.WBGCLoggedIn = 0;
 
     }
 
     public static IEnumerator ChangeUsername(string username, string faceID, string playerID)
     {
-        if (RunnerGameManager.VALRALORLoggedIn == 1)
+        if (RunnerGameManager.WBGCLoggedIn == 1)
         {
             _registeredOnServer = true;
         }

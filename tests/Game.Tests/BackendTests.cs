@@ -54,10 +54,10 @@ public class BackendTests : IDisposable {
 		Assert.DoesNotContain("button: DialogCancelButton", output);
 		Assert.Matches("MainMenuSeneController at .*\n  MainMenuSceneController: .*enableInteraction=True", output);
 		Assert.Contains("LoginButtonText at (0.0, 0.0, 0.0) active\n  Text: text=\"Log out\"", output);
-		Assert.Matches("facebookId=\"100000000000001\", parseId=\"\\w{10}\", .*fbname=\"Me\", playerState=1, .*VALRALORLoggedIn=1, VALRALORUserId=\"1\"", output);
+		Assert.Matches("facebookId=\"100000000000001\", parseId=\"\\w{10}\", .*fbname=\"Me\", playerState=1, .*WBGCLoggedIn=1, WBGCUserId=\"1\"", output);
 		Assert.Contains("Player Successfully Registered!  UserID: 1Username: Me", output);
 		Assert.Contains("LoginButtonText at (0.0, 0.0, 0.0) active\n  Text: text=\"Log in\"", output);
-		Assert.Matches("facebookId=\"none\", parseId=\"none\", .*fbname=\"none\", playerState=0, .*VALRALORLoggedIn=0, VALRALORUserId=\"none\"", output);
+		Assert.Matches("facebookId=\"none\", parseId=\"none\", .*fbname=\"none\", playerState=0, .*WBGCLoggedIn=0, WBGCUserId=\"none\"", output);
 		string id = Regex.Match(output, "PlayerData made: (\\w+)").Groups[1].Value;
 		Assert.Contains("PlayerData found: " + id, output);
 		string[] save = Saved();
@@ -191,7 +191,7 @@ public class BackendTests : IDisposable {
 		WBGameCenter.RegisterGuest();
 		Frames(3);
 		Assert.Single(Regex.Matches(log.ToString(), "Player Successfully Registered!  UserID: 1Username: Guest1"));
-		Assert.Equal(1, RunnerGameManager.VALRALORLoggedIn);
+		Assert.Equal(1, RunnerGameManager.WBGCLoggedIn);
 		// a sign-in with Facebook links the guest's account instead of making another
 		WBGameCenter.RegisterFacebok("100000000000001", "Me");
 		Frames(3);
@@ -203,7 +203,7 @@ public class BackendTests : IDisposable {
 		Frames(3);
 		Assert.Equal("Runner", WBGameCenter.scoresFromServer[0].name);
 		WBGameCenter.LogOut();
-		Assert.Equal("none none 0", WBGameCenter.GetUsername() + " " + RunnerGameManager.VALRALORUserId + " " + RunnerGameManager.VALRALORLoggedIn);
+		Assert.Equal("none none 0", WBGameCenter.GetUsername() + " " + RunnerGameManager.WBGCUserId + " " + RunnerGameManager.WBGCLoggedIn);
 		Assert.DoesNotContain("Exception", log.ToString());
 	}
 
@@ -212,7 +212,7 @@ public class BackendTests : IDisposable {
 		World(GameCenterServer.Start(0));
 		WBGameCenter.RegisterGuest();
 		Frames(3);
-		RunnerGameManager.VALRALORUserId = "99";
+		RunnerGameManager.WBGCUserId = "99";
 		WBGameCenter.gameCenterSingleton.StartCoroutine(WBGameCenter.PostScore(10, 1, true));
 		Frames(10);
 		WBGameCenter.GetScoreForTimePeriod("alltime", 1);
@@ -223,7 +223,7 @@ public class BackendTests : IDisposable {
 		WBGameCenter.LogOut();
 		WBGameCenter.RegisterGuest();
 		Frames(3);
-		RunnerGameManager.VALRALORUserId = "99";
+		RunnerGameManager.WBGCUserId = "99";
 		WBGameCenter.GetScoreForTimePeriod("alltime", 1);
 		Frames(10);
 		Assert.Equal(new[] { "1", "2", "3", "4" }, Attempts(log.ToString(), "Failed to return score"));

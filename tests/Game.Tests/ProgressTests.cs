@@ -47,7 +47,7 @@ public class ProgressTests {
 		RunnerGameManager.parseId = "p1"; RunnerGameManager.coins = 55; RunnerGameManager.points = 900;
 		RunnerGameManager.playerState = 1; RunnerGameManager.continues = 8; RunnerGameManager.levelPoints[99] = 321;
 		RunnerGameManager.location = "here"; RunnerGameManager.invitedFriends.Add("f1");
-		RunnerGameManager.VALRALORLoggedIn = 1; RunnerGameManager.VALRALORUserId = "u9";
+		RunnerGameManager.WBGCLoggedIn = 1; RunnerGameManager.WBGCUserId = "u9";
 		RunnerGameManager.instaledFriendsRewareded.Add("f2"); RunnerGameManager.fbname = "Ann";
 		RunnerGameManager.isTutorial = false;
 		RunnerGameManager.SaveProgress();
@@ -61,8 +61,8 @@ public class ProgressTests {
 				RunnerGameManager.modelConfiguration[1], RunnerGameManager.upgradesConfiguration[3], RunnerGameManager.facebookId,
 				RunnerGameManager.parseId, RunnerGameManager.coins, RunnerGameManager.points, RunnerGameManager.playerState,
 				RunnerGameManager.continues, RunnerGameManager.levelPoints[99], RunnerGameManager.location, RunnerGameManager.invitedFriends[RunnerGameManager.invitedFriends.Count - 1],
-				RunnerGameManager.VALRALORLoggedIn, RunnerGameManager.VALRALORUserId, RunnerGameManager.instaledFriendsRewareded[RunnerGameManager.instaledFriendsRewareded.Count - 1],
-				RunnerGameManager.fbname, RunnerGameManager.VALRALORFbId, RunnerGameManager.VALRALORUserName, RunnerGameManager.isTutorial });
+				RunnerGameManager.WBGCLoggedIn, RunnerGameManager.WBGCUserId, RunnerGameManager.instaledFriendsRewareded[RunnerGameManager.instaledFriendsRewareded.Count - 1],
+				RunnerGameManager.fbname, RunnerGameManager.WBGCFbId, RunnerGameManager.WBGCUserName, RunnerGameManager.isTutorial });
 		EngineHost.Reset();
 	}
 
