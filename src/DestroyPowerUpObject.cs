@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class DestroyPowerUpObject : MonoBehaviour {
 
-	public DestroyPowerUpObject(){
-	}
-
 	void DestroyGameObject(){
 		Destroy (gameObject);
 	}

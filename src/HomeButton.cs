@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class HomeButton : MonoBehaviour {
 
-	public HomeButton(){
-
-	}
-
 	public void GoBackToMainMenu(){
 
 		RunnerGameManager.menuDirection = true;

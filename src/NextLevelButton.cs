@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class NextLevelButton : MonoBehaviour {
 
-	public NextLevelButton(){
-	}
-
 	public void NextLevelClicked(){		
 
 		if (RunnerGameManager.missionSelected == RunnerGameManager.missionUnlocked) {

@@ -3,10 +3,6 @@ using System.Text;
 
 public class XXTea {
 
-    public XXTea()
-    {
-    }
-
     public static String Encrypt(String text, String password) {
         if (text.Length == 0) {
             return String.Empty;
