@@ -2,8 +2,8 @@
  * Copies inspector-assigned audio sources into static fields in Awake, so other scripts play them
  * through the class name once Awake has run. It also turns the saved Music and Sound settings into
  * the LevelManager flags and starts the theme. In Start it silences cars and street wells in the
- * obstacle pool when sound is off. The static on/off methods persist the Sound setting and stop or
- * play a fixed group of sources.
+ * obstacle pool when sound is off. The static on/off methods persist the Sound setting; turning off
+ * also stops a fixed group of sources.
  */
 using UnityEngine;
 
