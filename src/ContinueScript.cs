@@ -32,33 +32,33 @@ public class ContinueScript : MonoBehaviour {
 			menuManager.CloseMenu (transform.parent.gameObject.GetComponent<Menu>());
 			LevelManager.levelManager.shieldPuffParticle.particleSystem.Play();
 			if(LevelManager.deathObstacle != null && LevelManager.deathObstacle.tag == "TownObstacle"){
-				foreach(Transform ob in LevelManager.levelManager.obstaclesPool.transform){
-					foreach(Transform ob2 in ob.gameObject.transform){
-						if(Vector3.Distance(LevelManager.levelManager.player.transform.position,ob2.gameObject.transform.position)<200&&ob2.gameObject.name!="ActivateCarsCollider"&&ob2.gameObject.tag!="PowerUp"&&ob2.gameObject.tag!="Sequence"){
-							Destroy(ob2.gameObject);
+				foreach(Transform child in LevelManager.levelManager.obstaclesPool.transform){
+					foreach(Transform grandChild in child.gameObject.transform){
+						if(Vector3.Distance(LevelManager.levelManager.player.transform.position,grandChild.gameObject.transform.position)<200&&grandChild.gameObject.name!="ActivateCarsCollider"&&grandChild.gameObject.tag!="PowerUp"&&grandChild.gameObject.tag!="Sequence"){
+							Destroy(grandChild.gameObject);
 						}
-						if(ob2.name=="Car1AAnimationHolderLeft"||ob2.name=="Car1BAnimationHolderLeft"||ob2.name=="Car1AAnimationHolderRight"||ob2.name=="Car1BAnimationHolderRight"){
-							if(Vector3.Distance(LevelManager.levelManager.player.transform.position,ob2.gameObject.transform.position)<400){
-								Destroy(ob2.gameObject);
+						if(grandChild.name=="Car1AAnimationHolderLeft"||grandChild.name=="Car1BAnimationHolderLeft"||grandChild.name=="Car1AAnimationHolderRight"||grandChild.name=="Car1BAnimationHolderRight"){
+							if(Vector3.Distance(LevelManager.levelManager.player.transform.position,grandChild.gameObject.transform.position)<400){
+								Destroy(grandChild.gameObject);
 							}
 						}
 					}
 				}
-				foreach(Transform ob3 in LevelManager.deathObstacle.transform.parent.gameObject.transform){
-					if(ob3.gameObject.tag=="TownObstacle"){
-						Destroy(ob3.gameObject);
+				foreach(Transform child in LevelManager.deathObstacle.transform.parent.gameObject.transform){
+					if(child.gameObject.tag=="TownObstacle"){
+						Destroy(child.gameObject);
 					}
 				}
 			}else{
-				foreach(Transform ob in LevelManager.levelManager.obstaclesPool.transform){
-					foreach(Transform ob2 in ob.gameObject.transform){
-						if(Vector3.Distance(LevelManager.levelManager.player.transform.position,ob2.gameObject.transform.position)<200&&ob2.gameObject.name!="ActivateCarsCollider"&&ob2.gameObject.tag!="PowerUp"&&ob2.gameObject.tag!="Sequence"){
-							Destroy(ob2.gameObject);
+				foreach(Transform child in LevelManager.levelManager.obstaclesPool.transform){
+					foreach(Transform grandChild in child.gameObject.transform){
+						if(Vector3.Distance(LevelManager.levelManager.player.transform.position,grandChild.gameObject.transform.position)<200&&grandChild.gameObject.name!="ActivateCarsCollider"&&grandChild.gameObject.tag!="PowerUp"&&grandChild.gameObject.tag!="Sequence"){
+							Destroy(grandChild.gameObject);
 						}
 
-						if(ob2.name=="Car1AAnimationHolderLeft"||ob2.name=="Car1BAnimationHolderLeft"||ob2.name=="Car1AAnimationHolderRight"||ob2.name=="Car1BAnimationHolderRight"){
-							if(Vector3.Distance(LevelManager.levelManager.player.transform.position,ob2.gameObject.transform.position)<400){
-								Destroy(ob2.gameObject);
+						if(grandChild.name=="Car1AAnimationHolderLeft"||grandChild.name=="Car1BAnimationHolderLeft"||grandChild.name=="Car1AAnimationHolderRight"||grandChild.name=="Car1BAnimationHolderRight"){
+							if(Vector3.Distance(LevelManager.levelManager.player.transform.position,grandChild.gameObject.transform.position)<400){
+								Destroy(grandChild.gameObject);
 							}
 						}
 					}
@@ -111,12 +111,12 @@ public class ContinueScript : MonoBehaviour {
 			}
 			if(LevelManager.sound){
 
-				foreach(Transform obj in LevelManager.levelManager.obstaclesPool.transform){
-					foreach(Transform obj1 in obj.transform){
-						if(obj1.gameObject.tag=="Car"&&obj1.gameObject.GetComponent<AudioSource>().enabled){
-					    	obj1.gameObject.GetComponent<AudioSource>().Play();
-						}else if(obj1.gameObject.name=="StreetWell2"&&obj1.gameObject.GetComponent<AudioSource>().enabled){
-							obj1.gameObject.GetComponent<AudioSource>().Play();
+				foreach(Transform child in LevelManager.levelManager.obstaclesPool.transform){
+					foreach(Transform grandChild in child.transform){
+						if(grandChild.gameObject.tag=="Car"&&grandChild.gameObject.GetComponent<AudioSource>().enabled){
+					    	grandChild.gameObject.GetComponent<AudioSource>().Play();
+						}else if(grandChild.gameObject.name=="StreetWell2"&&grandChild.gameObject.GetComponent<AudioSource>().enabled){
+							grandChild.gameObject.GetComponent<AudioSource>().Play();
 						
 						}
 					}
@@ -129,8 +129,8 @@ public class ContinueScript : MonoBehaviour {
 			buyClickedStartTime = Time.time;
 			RunnerGameManager.coins -= RunnerGameManager.continuePrice;
 			RunnerGameManager.continues++;
-			GameObject.Find ("KissesNumberGameover").GetComponent<Text>().text = 1.ToString();
-			GameObject.Find ("GlobalKissesNumber").GetComponent<Text>().text = 1.ToString();
+			GameObject.Find ("KissesNumberGameover").GetComponent<Text>().text = RunnerGameManager.continues.ToString();
+			GameObject.Find ("GlobalKissesNumber").GetComponent<Text>().text = RunnerGameManager.continues.ToString();
 			GameObject.Find ("GlobalCoinsNumber").GetComponent<Text>().text = RunnerGameManager.coins.ToString();;
 			GetComponent<Button> ().image.overrideSprite = use;
 			textAnimation.GetComponent<Animator>().Play("AnimateText",0,0f);
